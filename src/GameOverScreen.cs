@@ -1,0 +1,92 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class GameOverScreen : MonoBehaviour
+{
+    public TextMeshProUGUI score_txt;
+    public TextMeshProUGUI btn_txt;
+    public Button nextLevelBtn;
+    int currentLevel;
+    int score;
+    int playMode;
+    AudioManager am;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Progress comes from PlayerPrefs; with no saved score 10000 is shown.
+        currentLevel = PlayerPrefs.HasKey("currentLevel") ? PlayerPrefs.GetInt("currentLevel") : 0;
+        score = PlayerPrefs.HasKey("score") ? PlayerPrefs.GetInt("score") : 10000;
+        score_txt.text = score.ToString();
+
+        if (PlayerPrefs.HasKey("playMode"))
+        {
+            playMode = PlayerPrefs.GetInt("playMode");
+        } else
+        {
+            playMode = 0;
+        }
+
+        showPlayMode(playMode);
+        // Level 3 disables the next-level button; only the Button component is disabled, so the
+        // object stays visible.
+        if (currentLevel == 3) nextLevelBtn.enabled = false;
+
+        am = AudioManager.Instance;
+        am.playMusic(AudioManager.MUSIC.MENU2, 0);
+    }
+
+    public void TogglPlayMode()
+    {
+        // Cycles 0, 1, 2 and back to 0; the order matches the labels in showPlayMode.
+        playMode++;
+        if (playMode == 3) playMode = 0;
+        showPlayMode(playMode);
+        PlayerPrefs.SetInt("playMode", playMode);
+    }
+
+    void showPlayMode(int pMode)
+    {
+        // Values outside 0 to 2 leave the label unchanged.
+        switch (pMode)
+        {
+            case 0:
+                btn_txt.text = "Play Mode: Normal";
+                break;
+
+            case 1:
+                btn_txt.text = "Play Mode: Silhouette";
+                break;
+
+            case 2:
+                btn_txt.text = "Play Mode: Text";
+                break;
+        }
+    }
+
+    public void onNextLevelPressed()
+    {
+        // The next level is stored before scene 1 loads so the new scene reads the new level.
+        PlayerPrefs.SetInt("currentLevel", currentLevel+1);
+        loadHOGGame();
+    }
+
+    void loadHOGGame()
+    {
+        SceneManager.LoadScene(1);
+    }
+
+    public void onTryAgainPressed()
+    {
+        PlayerPrefs.SetInt("currentLevel", currentLevel);
+        loadHOGGame();
+    }
+
+    public void onQuitButtonPressed()
+    {
+        Application.Quit();
+    }
+
+}
