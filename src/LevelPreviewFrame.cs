@@ -41,4 +41,11 @@ public class LevelPreviewFrame : MonoBehaviour
             Destroy(this.gameObject); // end of levels
         }
     }
+
+    public enum Frame
+    {
+        PREV,
+        CURRENT,
+        NEXT
+    }
 }

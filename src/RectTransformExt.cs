@@ -26,10 +26,10 @@ public static class RectTransformExt {
     }
 
     /// <summary>
-    /// Makes all four edges flush with the anchors. Call it as a plain static method, not as an
-    /// extension.
+    /// Makes all four edges flush with the anchors. Call it as an extension or as a plain static
+    /// method.
     /// </summary>
-    public static void Zero(RectTransform rt)
+    public static void Zero(this RectTransform rt)
     {
     	RectTransformExt.SetLeft(rt,0);
 	 	RectTransformExt.SetRight(rt,0);
