@@ -23,6 +23,10 @@ public class AlertPanel : MonoBehaviour
     private Button playBtn;
     [SerializeField]
     private TextMeshProUGUI playBtnTxt;
+    [SerializeField]
+    private TextMeshProUGUI titleTxt;
+    [SerializeField]
+    private TextMeshProUGUI messageTxt;
 
     private int wid;
     private int hei;
@@ -59,6 +63,9 @@ public class AlertPanel : MonoBehaviour
         transform.parent.SetParent(bluredBgIMG.transform);
         transform.position = new Vector3(wid * 0.5f, hei * 0.6f);
         DisplayUtils.uniformResizeDeltaWidth(transform as RectTransform, wid * 0.76f);
+
+        titleTxt.text = title;
+        messageTxt.text = message;
 
         playBtn.onClick.AddListener(AnimateOut);
 

@@ -14,7 +14,7 @@ using DG.Tweening;
 public class Conf : MonoBehaviour
 {
     public static Conf Instance { get; private set; }
-    private string DB_URL = "https://config-db.example/";
+    [SerializeField] private string DB_URL = "https://config-db.example/";
     public vo.ConfigVO config;
     private int numVariants;
     private string selectedConfigMode;
@@ -119,9 +119,8 @@ public class Conf : MonoBehaviour
             JObject jobject = JObject.Parse(txt);
             // gets length
             this.numVariants = jobject.Count;
-            // With one variant or none, neither configLoaded nor onConfigLoaded is set on this
-            // path.
-            if (this.numVariants > 1)
+            // With no variants, neither configLoaded nor onConfigLoaded is set on this path.
+            if (this.numVariants > 0)
             {
                 this.configs = new Dictionary<string, vo.ConfigVO>();
                 string[] variantKeys = new string[numVariants];

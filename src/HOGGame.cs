@@ -166,6 +166,7 @@ public class HOGGame : MonoBehaviour {
 
     void onTimeOutPopUpClosed(string action) {
         if (action == "buy") {
+            timeDisplay.addTimeExtension();
         } else
         if (action == "leave") {
             SceneManager.LoadScene(1);
@@ -295,12 +296,14 @@ public class HOGGame : MonoBehaviour {
 
     void afterLevelIsComplete(string action) {
         if (action == "play") {
-            // Strictly greater: points equal to the threshold replay the same level.
-            if (game_so.levelPoints > conf.pointsToReachNextLevel) {
+            // Points that reach the threshold go on to the next level, as the panel says.
+            if (game_so.levelPoints >= conf.pointsToReachNextLevel) {
                 game_so.currentLevel = currentLevel + 1;
                 game.ResetGameSOForLevelStart();
             }
             uiManager.ShowPlayModePanel(reloadGame);
+        } else if (action == "home") {
+            SceneManager.LoadScene(0);
         }
     }
 

@@ -10,7 +10,7 @@ using UnityEngine.Networking;
 public class Localisation
 {
     public static string lang = "en";
-    private const string WEB_URL = "https://docs.google.com/spreadsheets/d/e/YOUR_SPREADSHEET_ID/pub?output=xlsx";
+    public static string WEB_URL = "https://docs.google.com/spreadsheets/d/e/YOUR_SPREADSHEET_ID/pub?output=xlsx";
 
     public const string EN = "en";
     public const string DE = "de";

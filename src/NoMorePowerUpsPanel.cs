@@ -167,6 +167,7 @@ public class NoMorePowerUpsPanel : MonoBehaviour {
 		// s delay.
 		if(gameSo.GameCoins >= conf.priceForPowerup) {
 			gameSo.GameCoins -= conf.priceForPowerup;
+			action = GET;
 			DOVirtual.DelayedCall(1,()=>AnimateOut());
 		} else {
 			needMoreTxt.text = "NOT NOUGH COINS. WILL TRANSITION TO PURCHASE OPTIONS.. WHEN DESIGNED";
@@ -224,7 +225,7 @@ public class NoMorePowerUpsPanel : MonoBehaviour {
 		}
 		gameObject.transform.DOScale(Vector3.zero,.4f).SetDelay(.8f).SetEase(Ease.InBack);
 		bluredBgIMG.DOFade(0 , .4f).SetEase(Ease.OutCubic).SetDelay(1).OnComplete(()=>{
-			// Called without a null check, and with action possibly unset at this point.
+			// Called without a null check; action is GET after a purchase and unset otherwise.
 			onClose(action);
 			blurScript.destroyBlurredBG();
 			Destroy(gameObject);

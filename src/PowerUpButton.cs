@@ -191,7 +191,11 @@ public class PowerUpButton : MonoBehaviour
             }
             else
             {
-                uiManager.ShowOutOfPowerUp(powerUpType);
+                uiManager.ShowOutOfPowerUp(powerUpType, () =>
+                {
+                    numActions += conf.nuOfPowerupsAvailableToBuy;
+                    num_txt.text = numActions.ToString();
+                });
             }
         }
         

@@ -210,6 +210,7 @@ public class TimeOutPanel : MonoBehaviour
         }
 
         gameSo.GameCoins -= conf.costOfTimeExtension;
+        action = BUY;
         // The one-second delay lets the button press register before the panel leaves.
         DOVirtual.DelayedCall(1, AnimateOut);
     }
@@ -245,8 +246,7 @@ public class TimeOutPanel : MonoBehaviour
         // gone.
         bluredBgIMG.DOFade(0, 0.4f).SetEase(Ease.OutQuad).SetDelay(1f).OnComplete(() =>
         {
-            // For a purchase action is never set, so the caller receives null; onClose must be set
-            // or this throws.
+            // onClose must be set or this throws.
             onClose.Invoke(action);
             blurScript.destroyBlurredBG();
             Destroy(gameObject);

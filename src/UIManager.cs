@@ -95,10 +95,13 @@ public class UIManager : MonoBehaviour {
 		}
 	}
 
-	public void ShowOutOfPowerUp(PowerUpType powerUpType){
+	public void ShowOutOfPowerUp(PowerUpType powerUpType, System.Action onGet = null){
 			GameObject toShow = Instantiate(OutOfPowerupPanel,this.transform.position,new Quaternion());
 			NoMorePowerUpsPanel panel = toShow.transform.GetComponentInChildren<NoMorePowerUpsPanel>();
-			panel.onClose = onOutOfPanelClosed;
+			panel.onClose = (string action) => {
+				onOutOfPanelClosed(action);
+				if (action == NoMorePowerUpsPanel.GET && onGet != null) onGet();
+			};
 			panel.powerUpType = powerUpType;
 			showingPopUp = true;
 			
@@ -109,6 +112,7 @@ public class UIManager : MonoBehaviour {
 
 	private void onOutOfPanelClosed(string action){
 		Debug.Log("onOutOfPanelClosed "+action);
+		popUpClose();
 	}
 
 	private void popUpClose(){

@@ -41,6 +41,7 @@ namespace UnityEngine
         public static float FrameLength => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 
         public static IEnumerable<GameObject> Roots => gameObjects.Where(g => !g.destroyed && g.transform.parent == null).ToList();
+        public static IEnumerable<GameObject> AllObjects => gameObjects.Where(g => !g.destroyed).ToList();
 
         /// <summary>Clears every object and the engine's own state, then builds the scene.</summary>
         public static void Boot(int scene)
@@ -160,7 +161,8 @@ namespace UnityEngine
 
         internal static void LoadScene(int scene) => pendingScene = scene;
 
-        internal static void Safe(Action a)
+        /// <summary>Runs a callback; an exception is logged and play goes on, as in Unity.</summary>
+        public static void Safe(Action a)
         {
             try
             {

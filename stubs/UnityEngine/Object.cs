@@ -49,6 +49,7 @@ namespace UnityEngine
             var source = original as GameObject ?? ((Component)(object)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var copy = CloneTree(source, null, map);
+            copy.name += "(Clone)";
             foreach (var c in map.Values.OfType<Component>().Where(c => !(c is Transform)).ToList())
                 Remap(c, map);
             copy.transform.SetParent(parent, worldStays);
