@@ -22,12 +22,14 @@ public class FlyUp : MonoBehaviour
     {
         int wid = Screen.width;
         DisplayUtils.uniformResizeDeltaWidth(transform, wid * 0.09f);
+        // The score already holds this find when Start runs, so the count starts below it.
+        int fromScore = game_so.gameScore - scoreIncrement;
         // With the "#,#" format a score of 0 prints as an empty string.
-        txt.text = game_so.gameScore.ToString("#,#"); // set tot t current score
+        txt.text = fromScore.ToString("#,#"); // set tot t current score
         transform.DOMoveY(Screen.height * 0.05f, 1.5f, true).SetRelative();
         transform.DOScale(new Vector2(1.8f, 1.8f), 1.3f);
-        // Counts from the current score to score plus increment; fade runs once it finishes.
-        new TxtNumAnimator(txt, game_so.gameScore, game_so.gameScore + scoreIncrement, 0, fade);
+        // Counts from the score before this find to the score with it; fade runs once it finishes.
+        new TxtNumAnimator(txt, fromScore, game_so.gameScore, 0, fade);
     }
 
     private void fade()

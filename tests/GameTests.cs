@@ -1,48 +1,187 @@
 using System.Collections;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
+using Player;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using vo;
 using Xunit;
 
 public class GameTests : Play
 {
-    /// <summary>Starts scene 1 directly, in the given mode, and lets the level set itself up.</summary>
-    void StartLevel(PlayMode mode = PlayMode.NORMAL)
+    /// <summary>Starts from the start screen in a mode, on a saved config variant when given.</summary>
+    protected void StartLevel(PlayMode mode = PlayMode.NORMAL, object variant = null)
     {
+        if (variant != null) File.WriteAllText(Path.Combine(data, "config.json"), JsonConvert.SerializeObject(variant));
         Boot(0);
         Run("wait 0.5", "click " + (mode == PlayMode.NORMAL ? "Normal" : mode == PlayMode.SHADOW ? "Silhouette" : "Text"), "wait 2");
     }
 
-    static GuessItemsPanel Panel => Object.FindObjectOfType<GuessItemsPanel>();
+    protected static GameSO So => Scenes.gameSo;
+    protected static GuessItemsPanel Panel => Object.FindObjectOfType<GuessItemsPanel>();
+    protected static UIManager UI => Object.FindObjectOfType<UIManager>();
+    protected static GuessPanelItemVO Target(int slot = 0) => (GuessPanelItemVO)Panel.currentGuessItems[slot];
+    protected static int Seconds => Object.FindObjectOfType<TimeDisplay>().getSecondsRemaining();
+    protected static string[] Playing() => AudioManager.Instance.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
 
-    static GuessPanelItemVO Target(int slot = 0) => (GuessPanelItemVO)Panel.currentGuessItems[slot];
-
-    void ClickItem(GuessPanelItemVO item)
+    protected void Click(Graphic g)
     {
-        var rt = item.sceneItemImg.rectTransform;
+        var rt = g.rectTransform;
         Vector2 p = rt.TransformPoint(rt.rect.center);
         Run($"click {p.x} {p.y}");
     }
 
-    [Fact]
-    public void J4_LevelSetUp()
+    protected void Miss() => Run("click 540 1600");
+
+    /// <summary>Finds every target, slot by slot, waiting for refills.</summary>
+    protected void FindAll(float pause = 0)
     {
-        StartLevel();
+        while (Panel.itemsLeft2Guess > 0)
+        {
+            var next = Panel.currentGuessItems.Values.Cast<GuessPanelItemVO>().FirstOrDefault(t => !t.transitioning);
+            if (next == null) Run("wait 0.5");
+            else
+            {
+                Click(next.sceneItemImg);
+                if (pause > 0) Run("wait " + pause);
+            }
+        }
+    }
+
+    protected void CompleteLevel(float pause = 0)
+    {
+        FindAll(pause);
+        Run("wait 20");
+    }
+
+    [Theory]
+    [InlineData(PlayMode.NORMAL, 8)]
+    [InlineData(PlayMode.SHADOW, 6)]
+    [InlineData(PlayMode.TEXT, 6)]
+    public void J4_LevelSetUp(PlayMode mode, int slots)
+    {
+        StartLevel(mode);
+        var background = Obj("Background").GetComponent<RawImage>();
+        Assert.Equal(new Vector2(1600, 1200), background.rectTransform.sizeDelta);
+        Assert.Equal(0.675f, background.transform.localScale.x, 3);
+        Assert.Equal(49, background.transform.childCount);
+        Assert.Equal("Foreground_frame", background.transform.GetChild(48).name);
+        Assert.Equal(slots, Panel.currentGuessItems.Count);
+        foreach (GuessPanelItemVO t in Panel.currentGuessItems.Values)
+        {
+            var slot = t.guessItemImg.transform.parent;
+            if (mode == PlayMode.TEXT) Assert.Equal(t.sceneItemImg.name, slot.Find("label").GetComponent<TextMeshProUGUI>().text);
+            else Assert.Equal(mode == PlayMode.SHADOW ? new Color(0, 0, 0, 1) : Color.white, t.guessItemImg.color);
+            Assert.Equal(t.sceneItemImg.name, t.guessItemImg.texture.name);
+            Assert.True(t.sceneItemImg.raycastTarget);
+        }
         Assert.Equal("0/10", Text("FoundCount"));
         Assert.Equal("01:59", Text("Time"));
+        Run("wait 2");
+        Assert.Equal("01:57", Text("Time"));
+        Assert.Contains("come_home_looped", Playing());
+        Assert.Equal(new[] { "1", "2", "3", "5" }, new[] { "PowerUp1", "PowerUp2", "PowerUp3", "Hint" }.Select(b => Obj(b).GetComponentInChildren<TextMeshProUGUI>().text));
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void J4_LevelWrapsAtMaxLevels()
+    {
+        StartLevel();
+        So.currentLevel = 1;
+        UI.GetComponent<UIManager>();
+        Object.FindObjectOfType<HOGGame>().reloadGame();
+        Run("wait 1");
+        Assert.Contains("ethereal-bells_long_looped", Playing());
+        Assert.Equal(2000, Obj("Background").GetComponent<RawImage>().rectTransform.sizeDelta.x);
+        So.currentLevel = 2;
+        PlayerPrefs.SetInt("currentLevel", 2);
+        Object.FindObjectOfType<HOGGame>().reloadGame();
+        Run("wait 1");
+        Assert.Contains("come_home_looped", Playing());
+        Assert.Equal(0, PlayerPrefs.GetInt("currentLevel"));
     }
 
     [Fact]
     public void J5_FindATarget()
     {
         StartLevel();
-        var target = Target();
-        ClickItem(target);
+        var first = Target(0);
+        var slot = first.guessItemImg.transform.parent;
+        Click(first.sceneItemImg);
+        Assert.Equal(100, So.gameScore);
+        Run("wait 0.3");
+        var flyUp = Obj("CoinFlyUp(Clone)").GetComponent<TextMeshProUGUI>();
+        Run("wait 1.2");
+        Assert.Equal("100", flyUp.text);
+        Assert.Same(Obj("TopLevel").transform, first.sceneItemImg.transform.parent);
+        Assert.InRange((slot.position - first.sceneItemImg.transform.position).x, -1, 1);
+        Assert.InRange((slot.position - first.sceneItemImg.transform.position).y, -1, 1);
+        Run("wait 1.5");
+        Assert.False(first.sceneItemImg);
+        var refill = Target(0);
+        Assert.Equal(8, refill.sceneIDX);
+        Assert.Same(slot, refill.guessItemImg.transform.parent);
+        Click(Target(1).sceneItemImg);
+        Assert.Equal(200, So.gameScore);
+        Assert.Equal("2x", Text("Multiplier"));
         Run("wait 3");
-        Assert.Equal(100, Scenes_GameSo().gameScore);
+        Assert.Equal("2/10", Text("FoundCount"));
+        Run("wait 2.5");
+        Assert.Equal("1x", Text("Multiplier"));
         Assert.Empty(Engine.Exceptions);
     }
 
-    static GameSO Scenes_GameSo() => Player.Scenes.gameSo;
+    [Fact]
+    public void J6_Miss()
+    {
+        StartLevel();
+        Miss();
+        Assert.Equal(1, Get<TextMeshProUGUI>("Cross").alpha, 1);
+        Assert.Equal(1, Get<RawImage>("RedCircle").color.a, 1);
+        Run("wait 1");
+        Assert.Equal(0, Get<TextMeshProUGUI>("Cross").alpha, 2);
+        var before = Seconds;
+        Miss();
+        Assert.False(GameObject.Find("TimeFlyUp(Clone)"));
+        Miss();
+        Assert.Equal("-5", Obj("TimeFlyUp(Clone)").transform.GetChild(0).GetComponent<TextMeshProUGUI>().text);
+        Run("wait 0.6");
+        Assert.Equal(Color.red.g, Get<TextMeshProUGUI>("Time").color.g, 0);
+        Run("wait 1");
+        Assert.InRange(Seconds, before - 7, before - 5);
+        Assert.Equal(Color.white, Get<TextMeshProUGUI>("Time").color);
+    }
+
+    [Fact]
+    public void J7_TimeOut()
+    {
+        StartLevel();
+        Click(Target().sceneItemImg);
+        Run("wait 121");
+        Assert.Equal("00:00", Text("Time"));
+        Run("wait 5");
+        Assert.Equal("1/10 Items found", Text("Found"));
+        Assert.Equal(0.1f, Get<Image>("Progress").fillAmount, 3);
+        Assert.Equal("Get 30 more seconds.", Text("GetSeconds"));
+        Assert.Equal("5", Obj("Buy").transform.Find("Price").GetComponent<TextMeshProUGUI>().text);
+        Run("click Buy", "wait 3");
+        Assert.StartsWith("NOT NOUGH COINS", Text("GetSeconds"));
+        So.GameCoins = 6;
+        Run("click Buy", "wait 4");
+        Assert.Equal(1, So.GameCoins);
+        Assert.False(GameObject.Find("TimeOutPanel"));
+        Assert.False(UI.showingPopUp);
+        Assert.Equal("00:30", Text("Time"));
+        Run("wait 5");
+        Assert.Equal("00:25", Text("Time"));
+        Assert.False(GameObject.Find("TimeOutPanel"));
+        Run("wait 26");
+        Run("click Leave", "wait 3");
+        Assert.Equal("02:00", Text("Time").Replace("01:59", "02:00").Replace("01:58", "02:00"));
+        Assert.Equal("0/10", Text("FoundCount"));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
