@@ -276,11 +276,13 @@ public class GuessItemsPanel : MonoBehaviour {
 		// time to destroy the items - delay it a bit so there is time to check for duplicates
 		destroyGameObject( panelGuessItem, 1f );
 
-		// itemsLeft2Guess was already decremented. With 3 slots, a slot is refilled while 3 or
-		// more remain unshown-or-found, i.e. left + 1 > 3. When only 2 remain, the freed slot
-		// stays empty because every remaining target is already on the panel.
-		if( itemsLeft2Guess + 1 > nuOfGuessItems )
-			DOVirtual.DelayedCall( 1.1f, () => spawnNewGuessItem( guessPanelItemVo ) );
+		// A slot is refilled while targets remain unshown; once every remaining target is on the
+		// panel the freed slot stays empty. The refill takes its target now, so finds in quick
+		// succession neither miss a refill nor show one target twice.
+		if( nextSceneItemIndex < totalItemsPerLevel ) {
+			int sceneIDX = nextSceneItemIndex++;
+			DOVirtual.DelayedCall( 1.1f, () => spawnNewGuessItem( guessPanelItemVo, sceneIDX ) );
+		}
 
 		// check if we found all clues to startup a new scenario
 		if( itemsLeft2Guess <= 0 ) {
@@ -307,20 +309,20 @@ public class GuessItemsPanel : MonoBehaviour {
 		totalAndFound_so.found = totalItemsPerLevel - itemsLeft2Guess;
 	}
 
-	void spawnNewGuessItem( GuessPanelItemVO guessPanelItemVo ) {
+	void spawnNewGuessItem( GuessPanelItemVO guessPanelItemVo, int sceneIDX ) {
 
 		// spawn a new item in place of the one we just removed
 
 		int idx							= guessPanelItemVo.panelIDX;
 
-		// nextSceneItemIndex starts at nuOfGuessItems after the first fill, and a new item is
-		// spawned only while more remain than there are slots. With 10 to find and 3 slots, 7
-		// spawns use indices 3..9, so it never passes totalItemsPerLevel - 1.
-		HogSceneItemVO itemVo			= items_arr[nextSceneItemIndex];
+		// sceneIDX starts at nuOfGuessItems after the first fill and only goes to unshown
+		// targets. With 10 to find and 3 slots, 7 spawns use indices 3..9, so it never passes
+		// totalItemsPerLevel - 1.
+		HogSceneItemVO itemVo			= items_arr[sceneIDX];
 
 		RawImage guessItemContainer	= guessItemContainers_arr[idx];
 
-		RawImage sceneItem				= sceneItemsImg_arr[nextSceneItemIndex];
+		RawImage sceneItem				= sceneItemsImg_arr[sceneIDX];
 		sceneItem.GetComponent<RawImage>().raycastTarget	= true;
 
 		RawImage guessItem_img = Instantiate( guessItemPrefab,
@@ -370,7 +372,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		}
 		item_cont_rawImage.color = col;
 
-		GuessPanelItemVO guesItem 		= new GuessPanelItemVO( nextSceneItemIndex,
+		GuessPanelItemVO guesItem 		= new GuessPanelItemVO( sceneIDX,
 																	idx,
 																	sceneItem,
 																	guessItem_img );
@@ -425,7 +427,6 @@ public class GuessItemsPanel : MonoBehaviour {
 
 		}
 		
-		nextSceneItemIndex++;
 	}
 
 	void destroyGameObject( RawImage guessItemImg, float delay ) {

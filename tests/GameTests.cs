@@ -9,53 +9,8 @@ using UnityEngine.UI;
 using vo;
 using Xunit;
 
-public class GameTests : Play
+public class GameTests : Level
 {
-    /// <summary>Starts from the start screen in a mode, on a saved config variant when given.</summary>
-    protected void StartLevel(PlayMode mode = PlayMode.NORMAL, object variant = null)
-    {
-        if (variant != null) File.WriteAllText(Path.Combine(data, "config.json"), JsonConvert.SerializeObject(variant));
-        Boot(0);
-        Run("wait 0.5", "click " + (mode == PlayMode.NORMAL ? "Normal" : mode == PlayMode.SHADOW ? "Silhouette" : "Text"), "wait 2");
-    }
-
-    protected static GameSO So => Scenes.gameSo;
-    protected static GuessItemsPanel Panel => Object.FindObjectOfType<GuessItemsPanel>();
-    protected static UIManager UI => Object.FindObjectOfType<UIManager>();
-    protected static GuessPanelItemVO Target(int slot = 0) => (GuessPanelItemVO)Panel.currentGuessItems[slot];
-    protected static int Seconds => Object.FindObjectOfType<TimeDisplay>().getSecondsRemaining();
-    protected static string[] Playing() => AudioManager.Instance.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
-
-    protected void Click(Graphic g)
-    {
-        var rt = g.rectTransform;
-        Vector2 p = rt.TransformPoint(rt.rect.center);
-        Run($"click {p.x} {p.y}");
-    }
-
-    protected void Miss() => Run("click 540 1600");
-
-    /// <summary>Finds every target, slot by slot, waiting for refills.</summary>
-    protected void FindAll(float pause = 0)
-    {
-        while (Panel.itemsLeft2Guess > 0)
-        {
-            var next = Panel.currentGuessItems.Values.Cast<GuessPanelItemVO>().FirstOrDefault(t => !t.transitioning);
-            if (next == null) Run("wait 0.5");
-            else
-            {
-                Click(next.sceneItemImg);
-                if (pause > 0) Run("wait " + pause);
-            }
-        }
-    }
-
-    protected void CompleteLevel(float pause = 0)
-    {
-        FindAll(pause);
-        Run("wait 20");
-    }
-
     [Theory]
     [InlineData(PlayMode.NORMAL, 8)]
     [InlineData(PlayMode.SHADOW, 6)]
