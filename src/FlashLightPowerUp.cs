@@ -102,6 +102,7 @@ public class FlashLightPowerUp : IPowerUp
                 // First sibling puts the returned items behind the other children of the
                 // background.
                 t.SetAsFirstSibling();
+                item.sceneItemImg.color = sceneItemsCol;
             }
 
             am.playClick(AudioManager.CLICKS.FLASH_LIGHT_OFF);
