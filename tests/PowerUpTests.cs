@@ -132,8 +132,9 @@ public class PowerUpTests : Level
         Assert.All(Others, r => Assert.Equal(0, r.color.a));
         Assert.All(Targets, t => Assert.Equal(0.8f, t.sceneItemImg.color.a));
         var mask = (RectTransform)Obj("FlashlightMask(Clone)").transform;
-        Run("click 300 900");
-        Assert.Equal(new Vector2(300 - 540, 900 - 960), mask.anchoredPosition);
+        Run("click 300 1600");
+        Assert.Equal(new Vector2(300 - 540, 1600 - 960), mask.anchoredPosition);
+        Assert.Equal(0, So.gameScore);
         Click(Target(1).sceneItemImg);
         Assert.Equal(100, So.gameScore);
         Run("wait 8");

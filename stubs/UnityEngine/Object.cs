@@ -62,29 +62,36 @@ namespace UnityEngine
             return (T)map[original];
         }
 
+        /// <summary>Copies the hierarchy; components are copied in the order they were made, so they start in it.</summary>
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = (GameObject)src.CloneShallow();
-            go.components = new List<Component>();
-            go.dontDestroy = false;
-            go.wasActive = false;
-            map[src] = go;
-            Engine.gameObjects.Add(go);
-            foreach (var c in src.components)
+            var sources = src.Descendants(true).ToList();
+            foreach (var g in sources)
+            {
+                var go = (GameObject)g.CloneShallow();
+                go.components = new List<Component>();
+                go.dontDestroy = go.wasActive = false;
+                map[g] = go;
+                Engine.gameObjects.Add(go);
+            }
+            foreach (var c in sources.SelectMany(g => g.components).OrderBy(c => c.id).ToList())
             {
                 var cc = (Component)c.CloneShallow();
-                cc.go = go;
+                cc.go = (GameObject)map[c.go];
                 cc.OnCloned();
-                go.components.Add(cc);
+                cc.go.components.Add(cc);
                 map[c] = cc;
                 if (cc is MonoBehaviour mb) Engine.behaviours.Add(mb);
             }
-            go.transform = (Transform)map[src.transform];
-            go.transform.parentTransform = parent;
-            parent?.children.Add(go.transform);
-            foreach (var child in src.transform.children.ToList())
-                CloneTree(child.gameObject, go.transform, map);
-            return go;
+            foreach (var g in sources)
+            {
+                var go = (GameObject)map[g];
+                go.components = g.components.Select(c => (Component)map[c]).ToList();
+                go.transform = (Transform)map[g.transform];
+                go.transform.parentTransform = g == src ? parent : (Transform)map[g.transform.parent];
+                go.transform.parentTransform?.children.Add(go.transform);
+            }
+            return (GameObject)map[src];
         }
 
         static object RemapValue(object v, Dictionary<Object, Object> map)
