@@ -139,4 +139,57 @@ public class GameTests : Level
         Assert.Equal("0/10", Text("FoundCount"));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void J22_WarningVideo()
+    {
+        StartLevel();
+        Run("call Video showWarningVideo");
+        Assert.True(Obj("Video").activeInHierarchy);
+        var player = Obj("Main Camera").GetComponent<UnityEngine.Video.VideoPlayer>();
+        Assert.Same(Get<RawImage>("Video").texture, player.targetTexture);
+        Assert.Equal("warning", player.clip.name);
+        Assert.True(player.isPlaying);
+        Run("wait 2.9");
+        Assert.True(Obj("Video").activeInHierarchy);
+        Run("wait 0.2");
+        Assert.False(GameObject.Find("Video"));
+        Assert.False(player.isPlaying);
+    }
+
+    [Fact]
+    public void J23_Counters()
+    {
+        StartLevel();
+        So.GameStars = 3;
+        So.GameCoins = 1234;
+        Run("wait 1");
+        Assert.Equal("3", Text("StarsCount"));
+        Assert.Equal("1,234", Text("CoinsCount"));
+        Click(Target().sceneItemImg);
+        Run("wait 3");
+        Assert.Equal("1/10", Text("FoundCount"));
+        Assert.Equal("60", Text("FPS"));
+        Assert.Equal(1080 * 0.035f, Get<TextMeshProUGUI>("Time").fontSize, 3);
+        Assert.Equal(1080 * 0.025f, Get<TextMeshProUGUI>("CoinsCount").fontSize, 3);
+        Run("click 100 200");
+        Assert.Equal(new Vector3(100, 200), Obj("Cursor").transform.position);
+        Assert.False(Cursor.visible);
+    }
+
+    [Fact]
+    public void J25_EditorButtons()
+    {
+        StartLevel();
+        So.GameCoins = 5;
+        So.levelPoints = 7;
+        So.playMode = PlayMode.TEXT;
+        Run("call GameSO resetAll");
+        Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, new[] { So.levelPoints, So.gameScore, So.currentLevel, (int)So.playMode, So.GameStars, So.GameCoins });
+        Run("click PowerUp3", "call UIManager StopPowerUp");
+        Get<TextMeshProUGUI>("Time").fontSize = 1;
+        Run("call Time ApplySize");
+        Assert.Equal(1080 * 0.035f, Get<TextMeshProUGUI>("Time").fontSize, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
