@@ -62,7 +62,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public enum LoopType { Restart, Yoyo }
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
-    public enum Ease { Linear, InQuad, OutQuad, InCubic, OutCubic, InOutCubic, InQuart, InOutQuint, InBack, OutBack }
+    public enum Ease { Linear, InQuad, OutQuad, OutCubic, InOutCubic, InQuart, InOutQuint, InBack, OutBack }
 
     public abstract class Tween
     {
@@ -127,7 +127,6 @@ namespace DG.Tweening
             {
                 case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return -t * (t - 2);
-                case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return (t - 1) * (t - 1) * (t - 1) + 1;
                 case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 3) / 2;
                 case Ease.InQuart: return t * t * t * t;

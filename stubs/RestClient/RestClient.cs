@@ -9,8 +9,7 @@ namespace Proyecto26
 {
     public class RequestException : Exception
     {
-        public long StatusCode { get; }
-        public RequestException(string message, long statusCode) : base(message) { StatusCode = statusCode; }
+        public RequestException(string message) : base(message) { }
     }
 
     public class ResponseHelper
@@ -107,7 +106,7 @@ namespace Proyecto26
             request.SetRequestHeader("Content-Type", "application/json");
             request.SendWebRequest().completed += _ =>
             {
-                if (request.isNetworkError || request.isHttpError) promise.Reject(new RequestException(request.error, request.responseCode));
+                if (request.isNetworkError || request.isHttpError) promise.Reject(new RequestException(request.error));
                 else promise.Resolve(new ResponseHelper { StatusCode = request.responseCode, Text = request.downloadHandler.text });
             };
             return promise;

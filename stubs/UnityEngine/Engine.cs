@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static int frameCount;
         internal static Vector3 mousePosition;
         internal static bool mouseHeld;
-        internal static int mouseDownFrame = -1, mouseUpFrame = -1;
+        internal static int mouseUpFrame = -1;
 
         /// <summary>Builds scene i; set by the player.</summary>
         public static Action<int> SceneBuilder;
@@ -61,7 +61,7 @@ namespace UnityEngine
             time = 0;
             frameCount = 0;
             mouseHeld = false;
-            mouseDownFrame = mouseUpFrame = -1;
+            mouseUpFrame = -1;
             mousePosition = Vector3.zero;
             QuitRequested = false;
             Application.targetFrameRate = -1;
@@ -152,7 +152,6 @@ namespace UnityEngine
         {
             mousePosition = point;
             mouseHeld = true;
-            mouseDownFrame = frameCount + 1;
             Frame();
             mouseHeld = false;
             mouseUpFrame = frameCount + 1;
@@ -312,7 +311,6 @@ namespace UnityEngine
                 WaitForSeconds _ => time >= until - 1e-6,
                 WaitUntil w => w.predicate(),
                 AsyncOperation op => op.isDone,
-                Coroutine c => c.done,
                 _ => true
             };
         }
@@ -347,13 +345,12 @@ namespace UnityEngine
                 if (r.wait is WaitForSeconds w) r.until = time + w.seconds;
                 return;
             }
-            r.handle.done = true;
             routines.Remove(r);
         }
     }
 
     public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { internal bool done; }
+    public sealed class Coroutine : YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -400,7 +397,6 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition => Engine.mousePosition;
         public static bool GetMouseButton(int button) => button == 0 && Engine.mouseHeld;
-        public static bool GetMouseButtonDown(int button) => button == 0 && Engine.mouseDownFrame == Engine.frameCount;
         public static bool GetMouseButtonUp(int button) => button == 0 && Engine.mouseUpFrame == Engine.frameCount;
     }
 
@@ -418,7 +414,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -435,7 +430,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Print(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Print("Warning: " + message);
         public static void LogError(object message) => Engine.Print("Error: " + message);
     }
 }

@@ -26,7 +26,7 @@ namespace UnityEngine
         public void Stop() => playing = false;
     }
 
-    public enum ParticleSystemShapeType { Sphere, Circle = 10, Rectangle = 18 }
+    public enum ParticleSystemShapeType { Sphere, Rectangle }
 
     public sealed class ParticleSystem : Component
     {

@@ -74,7 +74,7 @@ namespace UnityEngine.Networking
         internal UnityWebRequestAsyncOperation(Action work) : base(work) { }
     }
 
-    public sealed class UnityWebRequest : IDisposable
+    public sealed class UnityWebRequest
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPUT = "PUT";
@@ -87,7 +87,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public bool isDone { get; private set; }
         string contentType = "application/json";
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
@@ -128,10 +127,7 @@ namespace UnityEngine.Networking
                     isNetworkError = true;
                     error = (e.InnerException ?? e).Message;
                 }
-                isDone = true;
             });
         }
-
-        public void Dispose() { }
     }
 }

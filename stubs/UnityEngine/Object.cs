@@ -58,7 +58,6 @@ namespace UnityEngine
                 copy.transform.position = place.Value.Item1;
                 copy.transform.rotation = place.Value.Item2;
             }
-            Engine.RefreshActive(copy);
             return (T)map[original];
         }
 
@@ -295,7 +294,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.InvokeEntry(this, methodName, time, repeatRate));
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

@@ -67,16 +67,11 @@ namespace UnityEngine
             Engine.RefreshActive(gameObject);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
+        public void SetAsFirstSibling()
         {
             if (parentTransform == null) return;
-            var list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(System.Math.Clamp(index, 0, list.Count), this);
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(0, this);
         }
 
         /// <summary>A child by name, or a path of names separated by '/'.</summary>

@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         internal float alpha = 1;
         public float GetAlpha() => alpha;
-        public void SetAlpha(float value) => alpha = value;
     }
 
     public interface ICanvasRaycastFilter
@@ -69,10 +68,7 @@ namespace UnityEngine.UI
         public override Texture mainTexture => sprite?.texture;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
+    public class Selectable : Behaviour { }
 
     public class Button : Selectable, IPointerClickHandler
     {
@@ -81,7 +77,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable) onClick.Invoke();
+            onClick.Invoke();
         }
     }
 
@@ -130,14 +126,11 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && !(on && group != null && !group.allowSwitchOff)) isOn = !on;
+            if (!on || group == null) isOn = !on;
         }
     }
 
-    public class ToggleGroup : Behaviour
-    {
-        public bool allowSwitchOff;
-    }
+    public class ToggleGroup : Behaviour { }
 
     public abstract class LayoutGroup : Behaviour
     {
