@@ -36,7 +36,6 @@ namespace UnityEngine
             return c;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => Clone(original, parent, instantiateInWorldSpace, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, true, (position, rotation));
@@ -44,11 +43,9 @@ namespace UnityEngine
 
         static T Clone<T>(T original, Transform parent, bool worldStays, (Vector3, Quaternion)? place) where T : Object
         {
-            if (original is ScriptableObject)
-                return (T)original.CloneShallow();
             var source = original as GameObject ?? ((Component)(object)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            var copy = CloneTree(source, null, map);
+            var copy = CloneTree(source, map);
             copy.name += "(Clone)";
             foreach (var c in map.Values.OfType<Component>().Where(c => !(c is Transform)).ToList())
                 Remap(c, map);
@@ -62,13 +59,12 @@ namespace UnityEngine
         }
 
         /// <summary>Copies the hierarchy; components are copied in the order they were made, so they start in it.</summary>
-        static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
+        static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             var sources = src.Descendants(true).ToList();
             foreach (var g in sources)
             {
                 var go = (GameObject)g.CloneShallow();
-                go.components = new List<Component>();
                 go.dontDestroy = go.wasActive = false;
                 map[g] = go;
                 Engine.gameObjects.Add(go);
@@ -78,7 +74,6 @@ namespace UnityEngine
                 var cc = (Component)c.CloneShallow();
                 cc.go = (GameObject)map[c.go];
                 cc.OnCloned();
-                cc.go.components.Add(cc);
                 map[c] = cc;
                 if (cc is MonoBehaviour mb) Engine.behaviours.Add(mb);
             }
@@ -87,7 +82,7 @@ namespace UnityEngine
                 var go = (GameObject)map[g];
                 go.components = g.components.Select(c => (Component)map[c]).ToList();
                 go.transform = (Transform)map[g.transform];
-                go.transform.parentTransform = g == src ? parent : (Transform)map[g.transform.parent];
+                go.transform.parentTransform = g == src ? null : (Transform)map[g.transform.parent];
                 go.transform.parentTransform?.children.Add(go.transform);
             }
             return (GameObject)map[src];
