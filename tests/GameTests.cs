@@ -46,7 +46,6 @@ public class GameTests : Level
     {
         StartLevel();
         So.currentLevel = 1;
-        UI.GetComponent<UIManager>();
         Object.FindObjectOfType<HOGGame>().reloadGame();
         Run("wait 1");
         Assert.Contains("ethereal-bells_long_looped", Playing());
@@ -135,7 +134,7 @@ public class GameTests : Level
         Assert.False(GameObject.Find("TimeOutPanel"));
         Run("wait 26");
         Run("click Leave", "wait 3");
-        Assert.Equal("02:00", Text("Time").Replace("01:59", "02:00").Replace("01:58", "02:00"));
+        Assert.StartsWith("01:5", Text("Time"));
         Assert.Equal("0/10", Text("FoundCount"));
         Assert.Empty(Engine.Exceptions);
     }

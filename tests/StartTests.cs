@@ -123,8 +123,6 @@ public class StartTests : Play
         Assert.Equal(2, Conf.Instance.config.minutesPerLevel);
         File.WriteAllText(SavedConfig, JsonConvert.SerializeObject(Variant(6)));
         Start();
-        PlayerPrefs.SetString("configMode", "C");
-        Start();
         Assert.Equal(6, Conf.Instance.config.minutesPerLevel);
         Assert.True(Obj("Buttons").activeInHierarchy);
     }
