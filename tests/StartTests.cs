@@ -170,5 +170,7 @@ public class StartTests : Play
         Assert.Equal(new[] { "A", "B", "C" }, tree.Properties().Select(p => p.Name).OrderBy(n => n));
         Assert.Equal("keys", (string)tree["B"]["powerUp1"]);
         Assert.Contains("Status: 200", Engine.Log);
+        Run("call Conf saveDefaultConfigToFirebase 9", "wait 0.2");
+        Assert.Equal(7, JObject.Parse(File.ReadAllText(db.TreeFile)).Count);
     }
 }
