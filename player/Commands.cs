@@ -54,9 +54,9 @@ namespace Player
         }
 
         /// <summary>The topmost (last made) active object of that name.</summary>
-        static GameObject Active(string name) =>
-            Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject
-            ?? throw new ArgumentException("no active object " + name);
+        static GameObject Named(string name) => Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject;
+
+        static GameObject Active(string name) => Named(name) ?? throw new ArgumentException("no active object " + name);
 
         static Vector2 Centre(GameObject g)
         {
@@ -69,8 +69,7 @@ namespace Player
         static void Call(string name, string method, string[] args)
         {
             var targets = name == Scenes.gameSo.name ? new object[] { Scenes.gameSo }
-                : (Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject
-                   ?? Engine.AllObjects.LastOrDefault(g => g.name == name)
+                : (Named(name) ?? Engine.AllObjects.LastOrDefault(g => g.name == name)
                    ?? throw new ArgumentException("no object " + name)).GetComponents<Component>();
             foreach (var target in targets)
             {

@@ -13,12 +13,12 @@ public class GameOverTests : Play
         Run("wait 0.1");
         Assert.Equal("10000", Text("Score"));
         Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "keep_the_groove_looped");
-        Assert.Equal("Play Mode: Normal", Obj("PlayMode").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play Mode: Normal", Label("PlayMode"));
         Run("click PlayMode", "click PlayMode");
-        Assert.Equal("Play Mode: Text", Obj("PlayMode").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play Mode: Text", Label("PlayMode"));
         Assert.Equal(2, PlayerPrefs.GetInt("playMode"));
         Run("click PlayMode");
-        Assert.Equal("Play Mode: Normal", Obj("PlayMode").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play Mode: Normal", Label("PlayMode"));
         Run("click Next", "wait 0.5");
         Assert.Equal(1, PlayerPrefs.GetInt("currentLevel"));
         Assert.NotNull(Object.FindObjectOfType<HOGGame>());

@@ -1,7 +1,4 @@
-using System.Collections;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Player;
 using TMPro;
 using UnityEngine;
@@ -37,7 +34,7 @@ public class GameTests : Level
         Run("wait 2");
         Assert.Equal("01:57", Text("Time"));
         Assert.Contains("come_home_looped", Playing());
-        Assert.Equal(new[] { "1", "2", "3", "5" }, new[] { "PowerUp1", "PowerUp2", "PowerUp3", "Hint" }.Select(b => Obj(b).GetComponentInChildren<TextMeshProUGUI>().text));
+        Assert.Equal(new[] { "1", "2", "3", "5" }, new[] { "PowerUp1", "PowerUp2", "PowerUp3", "Hint" }.Select(b => Label(b)));
         Assert.Empty(Engine.Exceptions);
     }
 

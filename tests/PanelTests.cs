@@ -28,7 +28,7 @@ public class PanelTests : Level
         Assert.Equal(points, So.levelPoints);
         Assert.Equal(1, So.GameStars);
         Assert.Equal("Level Complete!", Text("Heading"));
-        Assert.Equal("Next Level", Obj("Play").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Next Level", Label("Play"));
         Assert.Equal("WELL DONE!\nYou've finished this level.", Text("NextLevelPoints"));
         Run("click Play", "wait 2");
         Assert.Equal(1, So.currentLevel);
@@ -46,7 +46,7 @@ public class PanelTests : Level
         int points = So.levelPoints;
         Assert.True(points < 10000);
         Assert.Contains(Text("Heading"), new[] { "Well Done!", "Great Job!", "Nice Work!", "You Win!" });
-        Assert.Equal("Play", Obj("Play").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play", Label("Play"));
         Assert.Equal((10000 - points).ToString("#,#") + " points to next level", Text("NextLevelPoints"));
         Run("click Play", "wait 2", "click Play", "wait 1");
         Assert.Equal(0, So.currentLevel);
@@ -76,12 +76,12 @@ public class PanelTests : Level
         CompleteLevel();
         Run("click Play", "wait 2");
         Assert.Equal(new[] { "1x Points", "2x Points", "1.5x Points" }, new[] { "Normal", "Shadow", "Text" }.Select(b => Obj(b).transform.Find("Points").GetComponent<TextMeshProUGUI>().text));
-        Assert.Equal("Play in Normal mode", Obj("Play").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play in Normal mode", Label("Play"));
         Run("click Shadow");
         Assert.Equal(PlayMode.SHADOW, So.playMode);
-        Assert.Equal("Play in Shadow mode", Obj("Play").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play in Shadow mode", Label("Play"));
         Run("click Text");
-        Assert.Equal("Play in Text mode", Obj("Play").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Play in Text mode", Label("Play"));
         Run("click Play", "wait 2");
         Assert.False(GameObject.Find("PlayModePanel"));
         Assert.Equal(6, Panel.currentGuessItems.Count);
@@ -116,7 +116,7 @@ public class PanelTests : Level
         Run("click PowerUp1");
         Assert.False(UI.powerActionEnabled);
         Run("click PowerUp3");
-        Assert.Equal("3", Obj("PowerUp3").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("3", Label("PowerUp3"));
         Run("wait 10.5");
         Assert.True(UI.powerActionEnabled);
         Run("click PowerUp1", "wait 3");
@@ -134,10 +134,10 @@ public class PanelTests : Level
         Assert.Equal(2, So.GameCoins);
         Assert.False(GameObject.Find("NoMorePanel"));
         Assert.False(UI.showingPopUp);
-        Assert.Equal("5", Obj("PowerUp1").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("5", Label("PowerUp1"));
         Assert.NotEqual(paused, Text("Time"));
         Run("click PowerUp1");
-        Assert.Equal("4", Obj("PowerUp1").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("4", Label("PowerUp1"));
         Assert.Empty(Engine.Exceptions);
     }
 

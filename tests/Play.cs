@@ -44,6 +44,19 @@ public abstract class Play : IDisposable
 
     protected static string Text(string name) => Get<TextMeshProUGUI>(name).text;
 
+    /// <summary>The first text under the object, as a button's label.</summary>
+    protected static string Label(string name) => Obj(name).GetComponentInChildren<TextMeshProUGUI>().text;
+
+    /// <summary>A port on this machine that nothing listens on.</summary>
+    protected static int FreePort()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     protected static T Field<T>(object target, string field)
     {
         for (var t = target.GetType(); t != null; t = t.BaseType)

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Coffee.UIExtensions;
@@ -27,11 +26,11 @@ public class PowerUpTests : Level
         Vector2 centre = target.TransformPoint(target.rect.center);
         Assert.InRange(((Vector2)hint.position - centre).x, -1, 1);
         Assert.InRange(((Vector2)hint.position - centre).y, -1, 1);
-        Assert.Equal("4", Obj("Hint").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("4", Label("Hint"));
         Run("wait 1.5");
         Assert.Contains("hintLoop", Playing());
         Run("click Hint");
-        Assert.Equal("4", Obj("Hint").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("4", Label("Hint"));
         Run("wait 8");
         Assert.Null(Background.transform.Find("hintGFX"));
         Assert.DoesNotContain("hintLoop", Playing());
@@ -55,7 +54,7 @@ public class PowerUpTests : Level
         Assert.True(UI.powerActionEnabled);
         Run("click PowerUp1", "wait 1.5");
         Assert.InRange(Seconds, before + 57, before + 60);
-        Assert.Equal("3", Obj("PowerUp1").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("3", Label("PowerUp1"));
     }
 
     [Fact]

@@ -1,7 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Player;
@@ -17,11 +15,7 @@ public class StartTests : Play
     {
         var file = Path.Combine(data, "tree.json");
         File.WriteAllText(file, JsonConvert.SerializeObject(tree));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        db = new ConfigDb.Server(file, port);
+        db = new ConfigDb.Server(file, FreePort());
         db.Start();
         Scenes.configDbUrl = db.Url;
     }

@@ -2,7 +2,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Player;
 using TMPro;
@@ -38,9 +37,9 @@ public class TranslationTests : Level
         Run("click PowerUp1", "wait 10.5", "click PowerUp1", "wait 3");
         Assert.Equal("Keine Schlüssel!", Text("Title"));
         Assert.Equal("Hol dir 5", Obj("Get").transform.Find("Label").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal("Schließen", Obj("Close").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Schließen", Label("Close"));
         Run("click Close", "wait 3", "call UIManager ShowPlayModePanel", "wait 1");
-        Assert.Equal("Im Normalmodus spielen", Obj("Play").GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Equal("Im Normalmodus spielen", Label("Play"));
         Assert.Equal(Localisation.translate("2x Points"), Obj("Shadow").transform.Find("Points").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal(Localisation.translate("Choose a mode"), Text("Title"));
     }
@@ -48,10 +47,7 @@ public class TranslationTests : Level
     /// <summary>A server on this machine that answers every request with the status and body given.</summary>
     static string Serve(HttpStatusCode status, byte[] body)
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
+        var url = "http://127.0.0.1:" + FreePort() + "/";
         var listener = new HttpListener();
         listener.Prefixes.Add(url);
         listener.Start();

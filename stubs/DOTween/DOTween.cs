@@ -158,7 +158,7 @@ namespace DG.Tweening
         static float Lerp(float a, float b, float p) => a + (b - a) * p;
 
         public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration, Lerp) { add = (a, b) => a + b };
+            new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration, Lerp);
 
         public static TweenerCore<float, float, FloatOptions> To(DOSetter<float> setter, float startValue, float endValue, float duration) =>
             To(() => startValue, setter, endValue, duration).SetFrom(startValue, false);
