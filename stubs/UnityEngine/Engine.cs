@@ -40,8 +40,8 @@ namespace UnityEngine
 
         public static float FrameLength => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 
-        public static IEnumerable<GameObject> Roots => gameObjects.Where(g => !g.destroyed && g.transform.parent == null).ToList();
-        public static IEnumerable<GameObject> AllObjects => gameObjects.Where(g => !g.destroyed).ToList();
+        public static IEnumerable<GameObject> Roots => gameObjects.Where(g => g.transform.parent == null).ToList();
+        public static IEnumerable<GameObject> AllObjects => gameObjects.ToList();
 
         /// <summary>Clears every object and the engine's own state, then builds the scene.</summary>
         public static void Boot(int scene)
