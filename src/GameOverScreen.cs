@@ -8,6 +8,7 @@ public class GameOverScreen : MonoBehaviour
     public TextMeshProUGUI score_txt;
     public TextMeshProUGUI btn_txt;
     public Button nextLevelBtn;
+    [SerializeField] private GameSO gameSo;
     int currentLevel;
     int score;
     int playMode;
@@ -70,17 +71,20 @@ public class GameOverScreen : MonoBehaviour
     {
         // The next level is stored before scene 1 loads so the new scene reads the new level.
         PlayerPrefs.SetInt("currentLevel", currentLevel+1);
+        gameSo.currentLevel = currentLevel+1;
         loadHOGGame();
     }
 
     void loadHOGGame()
     {
+        gameSo.playMode = (PlayMode)playMode;
         SceneManager.LoadScene(1);
     }
 
     public void onTryAgainPressed()
     {
         PlayerPrefs.SetInt("currentLevel", currentLevel);
+        gameSo.currentLevel = currentLevel;
         loadHOGGame();
     }
 

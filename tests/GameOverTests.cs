@@ -17,19 +17,22 @@ public class GameOverTests : Play
         Run("click PlayMode", "click PlayMode");
         Assert.Equal("Play Mode: Text", Label("PlayMode"));
         Assert.Equal(2, PlayerPrefs.GetInt("playMode"));
-        Run("click PlayMode");
-        Assert.Equal("Play Mode: Normal", Label("PlayMode"));
         Run("click Next", "wait 0.5");
         Assert.Equal(1, PlayerPrefs.GetInt("currentLevel"));
-        Assert.NotNull(Object.FindObjectOfType<HOGGame>());
+        Assert.Equal(2000, Get<RawImage>("Background").rectTransform.sizeDelta.x);
+        Assert.NotNull(Obj("Slot0").transform.Find("label"));
 
         PlayerPrefs.SetInt("score", 4321);
         Boot(2);
         Run("wait 0.1");
         Assert.Equal("4321", Text("Score"));
-        Run("click TryAgain", "wait 0.5");
+        Assert.Equal("Play Mode: Text", Label("PlayMode"));
+        Run("click PlayMode");
+        Assert.Equal("Play Mode: Normal", Label("PlayMode"));
+        Run("click PlayMode", "click TryAgain", "wait 0.5");
         Assert.Equal(1, PlayerPrefs.GetInt("currentLevel"));
-        Assert.NotNull(Object.FindObjectOfType<HOGGame>());
+        Assert.Equal(2000, Get<RawImage>("Background").rectTransform.sizeDelta.x);
+        Assert.Equal(PlayMode.SHADOW, Field<PlayMode>(Object.FindObjectOfType<HOGGame>(), "playMode"));
 
         PlayerPrefs.SetInt("currentLevel", 3);
         Boot(2);
