@@ -77,6 +77,7 @@ public class AlertPanel : MonoBehaviour
 
     private void AnimateOut()
     {
+        playBtn.interactable = false;
         am.playClick();
         am.playPanelSFX(AudioManager.PANELS.POPUP_DISAPEAR);
 

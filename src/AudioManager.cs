@@ -638,6 +638,7 @@ public class AudioManager : MonoBehaviour
         sfxLoopAudioSource.volume = value;
         rewardAudioSource.volume = value;
         powerAudioSource.volume = value;
+        panelAudioSource.volume = value;
 
         sfxVolume = value;
         PlayerPrefs.SetFloat("sfxVolume", value);

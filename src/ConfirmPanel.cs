@@ -71,6 +71,7 @@ public class ConfirmPanel : MonoBehaviour {
     }
 
     private void AnimateOut() {
+        okBtn.interactable = cancelBtn.interactable = false;
         am.playClick();
         am.playPanelSFX(AudioManager.PANELS.POPUP_DISAPEAR);
         gameObject.transform.DOScale(Vector3.zero, .4f).SetEase(Ease.InBack);

@@ -79,7 +79,7 @@ public static class Extensions
     /// <summary>
     /// Gives lowercase names. Any value not listed here returns "ERROR".
     /// </summary>
-    public static string ToString(this PowerUpType type){
+    public static string ToLowerName(this PowerUpType type){
 		switch(type){
 			case PowerUpType.HINT:
 				return "hint";

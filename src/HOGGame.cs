@@ -217,9 +217,9 @@ public class HOGGame : MonoBehaviour {
             sceneData = JsonUtility.FromJson<HOGSceneVO>(jsonTextFile.text);
             items_arr = sceneData.layers;
 
-            // The comparer returns random results, so item order and guess-panel order change each
-            // load.
-            Array.Sort(items_arr, RandomSort);
+            // Each item draws one random key and the items are sorted by those keys, so item order
+            // and guess-panel order change each load.
+            Array.Sort(Array.ConvertAll(items_arr, RandomSort), items_arr);
 
             HogSceneItemVO backgroundVO = null;
             bool backgroundDefined = false;
@@ -465,9 +465,9 @@ public class HOGGame : MonoBehaviour {
         rawImage.SetNativeSize();
     }
 
-    int RandomSort(HogSceneItemVO a, HogSceneItemVO b)
+    float RandomSort(HogSceneItemVO item)
     {
-        return UnityEngine.Random.Range(-1, 2);
+        return UnityEngine.Random.Range(0f, 1f);
     }
 
     RawImage LoadImage(string texID, bool clickable = true)

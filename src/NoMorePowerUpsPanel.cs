@@ -168,6 +168,7 @@ public class NoMorePowerUpsPanel : MonoBehaviour {
 		if(gameSo.GameCoins >= conf.priceForPowerup) {
 			gameSo.GameCoins -= conf.priceForPowerup;
 			action = GET;
+			getBtn.interactable = closeBtn.interactable = false;
 			DOVirtual.DelayedCall(1,()=>AnimateOut());
 		} else {
 			needMoreTxt.text = "NOT NOUGH COINS. WILL TRANSITION TO PURCHASE OPTIONS.. WHEN DESIGNED";
@@ -211,6 +212,7 @@ public class NoMorePowerUpsPanel : MonoBehaviour {
 	/// and the background fades at 1 s.
 	/// </summary>
 	void AnimateOut (){
+		getBtn.interactable = closeBtn.interactable = false;
 		am.playClick();
 		am.playSFX2(AudioManager.SFX2.AVATAR_SWOOSH,0);
 		am.playPanelSFX(AudioManager.PANELS.TIME_OUT_END);

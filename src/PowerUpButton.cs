@@ -77,7 +77,7 @@ public class PowerUpButton : MonoBehaviour
 
                 // Keys cooldown covers every key firing in turn, e.g. interval 2 s times 3 keys
                 // gives 6 s.
-                btnDisabledDelay = Mathf.RoundToInt(conf.keysInterval * conf.numOfKeys);
+                btnDisabledDelay = Mathf.RoundToInt(conf.keysInterval * conf.numOfKeysItems);
                 break;
             case PowerUpType.SCANNER:
                 numActions = conf.numOfScannerPowerUps;
@@ -217,9 +217,6 @@ public class PowerUpButton : MonoBehaviour
 
         sparklesCirclePS.Play();
         
-        // Overrides the per-type delay from setUp and Start, so every sweep lasts 10 s.
-        btnDisabledDelay = 10;
-
         // The arc sweeps 0 to 360 degrees over the delay. The button re-enables only when the
         // sweep ends.
         DOTween.To(animateParticleArc, 0, 360, btnDisabledDelay).OnComplete(endDurationAnimation);

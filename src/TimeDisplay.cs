@@ -131,6 +131,7 @@ public class TimeDisplay : MonoBehaviour
 
         // Ticking stays paused until the change finishes. The target is fixed now, so any tick in
         // between is overwritten.
+        penaltyTween?.Kill();
         penaltyTween = DOTween.To(animateTimeChange, secondCount, secondCount + secondsAdded, 0.6f).SetDelay(effectTime).OnComplete(()=> resume());
 
         time_txt.DOColor(Color.green, 0.3f).SetLoops(2, LoopType.Yoyo).SetDelay(effectTime);
@@ -155,9 +156,9 @@ public class TimeDisplay : MonoBehaviour
         var seconds = conf.timePenaltyValue;
 
 
-         // The value can go below zero. The timeout check below only fires when the count equals
-         // exactly 0.
-         penaltyTween = DOTween.To(animateTimeChange, secondCount, secondCount - seconds, 0.4f).SetDelay(0.4f).OnComplete(() => resume());
+         // The count stops at zero, where the timeout check below fires.
+         penaltyTween?.Kill();
+         penaltyTween = DOTween.To(animateTimeChange, secondCount, Mathf.Max(0, secondCount - seconds), 0.4f).SetDelay(0.4f).OnComplete(() => resume());
 
         // Rewinds an earlier red flash so quick repeated penalties do not leave the text tinted.
         if (colorTween != null) colorTween.Rewind();

@@ -211,6 +211,7 @@ public class TimeOutPanel : MonoBehaviour
 
         gameSo.GameCoins -= conf.costOfTimeExtension;
         action = BUY;
+        leaveBtn.interactable = buyBtn.interactable = watchBtn.interactable = false;
         // The one-second delay lets the button press register before the panel leaves.
         DOVirtual.DelayedCall(1, AnimateOut);
     }
@@ -218,6 +219,7 @@ public class TimeOutPanel : MonoBehaviour
 
     private void AnimateOut()
     {
+        leaveBtn.interactable = buyBtn.interactable = watchBtn.interactable = false;
         am.playClick();
         am.playSFX2(AudioManager.SFX2.AVATAR_SWOOSH, 0);
         am.playPanelSFX(AudioManager.PANELS.TIME_OUT_END);
@@ -226,9 +228,10 @@ public class TimeOutPanel : MonoBehaviour
             .SetEase(Ease.OutQuad);
 
         // ShowAvatar creates avatar only after the scale-in ends, so leaving earlier finds it null
-        // here.
-        avatar.DOMoveX(-avatar.rect.width, .4f).SetEase(Ease.InBack)
-            .OnComplete(() => { avatar.gameObject.SetActive(false); });
+        // here and has no avatar to move out.
+        if (avatar != null)
+            avatar.DOMoveX(-avatar.rect.width, .4f).SetEase(Ease.InBack)
+                .OnComplete(() => { avatar.gameObject.SetActive(false); });
 
         Button[] btns = new Button[] {leaveBtn, buyBtn, watchBtn};
         for (int i = 0; i < btns.Length; i++)

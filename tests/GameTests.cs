@@ -104,6 +104,18 @@ public class GameTests : Level
         Run("wait 1");
         Assert.InRange(Seconds, before - 7, before - 5);
         Assert.Equal(Color.white, Get<TextMeshProUGUI>("Time").color);
+        for (int i = 0; i < 6; i++) Miss();
+        Run("wait 2");
+        var ticking = Seconds;
+        Run("wait 4");
+        Assert.Equal(ticking - 4, Seconds);
+        StartLevel(variant: new { timePenaltyValue = 200 });
+        Miss();
+        Miss();
+        Miss();
+        Run("wait 2");
+        Assert.Equal("00:00", Text("Time"));
+        Assert.True(GameObject.Find("TimeOutPanel"));
     }
 
     [Fact]
@@ -120,9 +132,9 @@ public class GameTests : Level
         Assert.Equal("5", Obj("Buy").transform.Find("Price").GetComponent<TextMeshProUGUI>().text);
         Run("click Buy", "wait 3");
         Assert.StartsWith("NOT NOUGH COINS", Text("GetSeconds"));
-        So.GameCoins = 6;
-        Run("click Buy", "wait 4");
-        Assert.Equal(1, So.GameCoins);
+        So.GameCoins = 11;
+        Run("click Buy", "click Buy", "wait 4");
+        Assert.Equal(6, So.GameCoins);
         Assert.False(GameObject.Find("TimeOutPanel"));
         Assert.False(UI.showingPopUp);
         Assert.Equal("00:30", Text("Time"));
@@ -133,6 +145,11 @@ public class GameTests : Level
         Run("click Leave", "wait 3");
         Assert.StartsWith("01:5", Text("Time"));
         Assert.Equal("0/10", Text("FoundCount"));
+        while (!GameObject.Find("TimeOutPanel")) Run("wait 0.1");
+        Run("wait 0.5");
+        while (!GameObject.Find("Leave")) Run("wait 0.02");
+        Run("click Leave", "wait 3");
+        Assert.StartsWith("01:5", Text("Time"));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -129,9 +129,9 @@ public class PanelTests : Level
         Run("click Get", "wait 3");
         Assert.StartsWith("NOT NOUGH COINS", Text("NeedMore"));
         Assert.Equal(paused, Text("Time"));
-        So.GameCoins = 12;
-        Run("click Get", "wait 4");
-        Assert.Equal(2, So.GameCoins);
+        So.GameCoins = 22;
+        Run("click Get", "click Get", "wait 4");
+        Assert.Equal(12, So.GameCoins);
         Assert.False(GameObject.Find("NoMorePanel"));
         Assert.False(UI.showingPopUp);
         Assert.Equal("5", Label("PowerUp1"));
@@ -166,6 +166,7 @@ public class PanelTests : Level
         Run("slide EffectsSlider 0.5");
         Assert.Equal(0.5f, AudioManager.Instance.sfxVolume);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("sfxVolume"));
+        Assert.Equal(0.5f, Field<AudioSource>(AudioManager.Instance, "panelAudioSource").volume);
         Assert.Contains("popin_7", Playing());
         Run("slide MusicSlider 0.1");
         Assert.Equal(0.1f, PlayerPrefs.GetFloat("musicVolume"));
@@ -199,7 +200,7 @@ public class PanelTests : Level
         Run("click Cancel", "wait 1");
         Assert.Contains("SELECTED ACTION IS cancel", Engine.Log);
         Assert.False(UI.showingPopUp);
-        Run("call UIManager ShowConfirm Sure Really", "wait 1.5", "click OK", "wait 1");
+        Run("call UIManager ShowConfirm Sure Really", "wait 1.5", "click OK", "click Cancel", "wait 1");
         Assert.Contains("SELECTED ACTION IS ok", Engine.Log);
         Assert.Empty(Engine.Exceptions);
     }

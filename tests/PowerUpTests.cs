@@ -55,6 +55,10 @@ public class PowerUpTests : Level
         Run("click PowerUp1", "wait 1.5");
         Assert.InRange(Seconds, before + 57, before + 60);
         Assert.Equal("3", Label("PowerUp1"));
+        Run("click PowerUp1", "click PowerUp1", "wait 2");
+        var ticking = Seconds;
+        Run("wait 3");
+        Assert.Equal(ticking - 3, Seconds);
     }
 
     [Fact]
@@ -108,6 +112,7 @@ public class PowerUpTests : Level
         for (int i = 0; i < 115; i++)
         {
             Run("wait 0.1");
+            if (i == 100) Assert.False(UI.powerActionEnabled);
             foreach (var s in Object.FindObjectsOfType<ScannerParticlesWapper>()) sparkled.Add(s.rawImage);
             if (line)
             {

@@ -110,7 +110,7 @@ namespace DG.Tweening
             if (loopType == LoopType.Yoyo && loop % 2 == 1) local = 1 - local;
             Engine.Safe(() => Apply(Evaluate(ease, local)));
             Run(onUpdate);
-            if (done) Complete();
+            if (done && !killed) Complete();
         }
 
         internal void Complete()

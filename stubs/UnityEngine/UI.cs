@@ -68,7 +68,10 @@ namespace UnityEngine.UI
         public override Texture mainTexture => sprite?.texture;
     }
 
-    public class Selectable : Behaviour { }
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+    }
 
     public class Button : Selectable, IPointerClickHandler
     {
@@ -77,7 +80,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            onClick.Invoke();
+            if (interactable) onClick.Invoke();
         }
     }
 
