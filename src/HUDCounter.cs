@@ -59,9 +59,8 @@ public class HUDCounter : MonoBehaviour
 
     private void UpdateTxt()
     {
-        // The "#,#" format prints an empty string for 0 and adds group separators, so 1234 shows
-        // as "1,234".
-        txt.text = amount.ToString("#,#");
+        // The "#,0" format prints 0 as "0" and adds group separators, so 1234 shows as "1,234".
+        txt.text = amount.ToString("#,0");
         oldAmount = amount;
     }
 

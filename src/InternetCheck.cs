@@ -24,7 +24,7 @@ public class InternetCheck
         } else {
     	    onConnectionCheck= onCheck;
 	        ping = new Ping(pingAddress);
-	        pingStartTime = Time.time;
+	        pingStartTime = Time.realtimeSinceStartup;
 	        checkConnection();
 	    }
     }
@@ -49,24 +49,25 @@ public class InternetCheck
             else
             {
                 // Keeps polling every 0.25 s until 2 s have passed, then reports false.
-                if (Time.time - pingStartTime < waitingTime)
+                if (Time.realtimeSinceStartup - pingStartTime < waitingTime)
                 {
                     stopCheck = false;
                 }
                 else
                 {
                     onConnectionCheck(false);
-                    return;
                 }
-
-                if (stopCheck)
-                {
-                    ping = null;
-                }
-                // The last argument ignores time scale, so polling goes on while the game is
-                // paused.
-                DOVirtual.DelayedCall(0.25f, checkConnection, true);
             }
+
+            // A reported result releases the ping, so the next poll finds none and stops.
+            if (stopCheck)
+            {
+                ping.DestroyPing();
+                ping = null;
+            }
+            // The last argument ignores time scale, so polling goes on while the game is
+            // paused.
+            DOVirtual.DelayedCall(0.25f, checkConnection, true);
         }
     }
 }

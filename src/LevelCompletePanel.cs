@@ -255,6 +255,7 @@ public class LevelCompletePanel : MonoBehaviour {
 	}
 
 	void close() {
+		homeBtn.interactable = playBtn.interactable = false;
 		am.playClick();
 		// Avatar leaves first, the panel shrinks after 0.4 s and the background fades after 0.8 s;
 		// onClose fires only after this object is destroyed.

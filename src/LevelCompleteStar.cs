@@ -92,7 +92,7 @@ public class LevelCompleteStar : MonoBehaviour
             starsPS.Clear();
         }
         rotationEnabled = false;
-        Destroy(starsPS.GetComponent<UIParticleSystem>());
+        if (starsPS) Destroy(starsPS.GetComponent<UIParticleSystem>());
         Destroy(starsPS);
     }
 }

@@ -110,6 +110,7 @@ public class Localisation
             Debug.Log("File successfully downloaded and saved to " + path);
             init();
         }
+        uwr.Dispose();
     }
 
 }

@@ -72,9 +72,8 @@ namespace utils {
         {
             // Rounded up so the last frame shows the target.
             var cscore = Mathf.CeilToInt(increasingScore);
-            // "#,#" groups thousands but formats 0 as an empty string. The suffix path has no
-            // grouping.
-            txt.text = appendChar == "" ? cscore.ToString("#,#") : cscore.ToString()+appendChar;
+            // "#,0" groups thousands and formats 0 as "0". The suffix path has no grouping.
+            txt.text = appendChar == "" ? cscore.ToString("#,0") : cscore.ToString()+appendChar;
         }
 
     }

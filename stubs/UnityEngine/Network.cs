@@ -15,10 +15,11 @@ namespace UnityEngine
         public static string Address = "127.0.0.1";
         public bool isDone { get; private set; }
         public int time { get; private set; } = -1;
+        readonly System.Net.NetworkInformation.Ping sender = new System.Net.NetworkInformation.Ping();
 
         public Ping(string address)
         {
-            var echo = new System.Net.NetworkInformation.Ping().SendPingAsync(Address, 1000);
+            var echo = sender.SendPingAsync(Address, 1000);
             new AsyncOperation(() =>
             {
                 try
@@ -33,6 +34,8 @@ namespace UnityEngine
                 isDone = true;
             });
         }
+
+        public void DestroyPing() => sender.Dispose();
     }
 }
 
@@ -96,6 +99,9 @@ namespace UnityEngine.Networking
             this.downloadHandler = downloadHandler;
             this.uploadHandler = uploadHandler;
         }
+
+        /// <summary>Nothing is held open between requests here, so there is nothing to release.</summary>
+        public void Dispose() { }
 
         public void SetRequestHeader(string name, string value)
         {
