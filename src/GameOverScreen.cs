@@ -27,7 +27,7 @@ public class GameOverScreen : MonoBehaviour
             playMode = PlayerPrefs.GetInt("playMode");
         } else
         {
-            playMode = 0;
+            playMode = Consts.PLAY_MODE_NORMAL;
         }
 
         showPlayMode(playMode);
@@ -43,7 +43,7 @@ public class GameOverScreen : MonoBehaviour
     {
         // Cycles 0, 1, 2 and back to 0; the order matches the labels in showPlayMode.
         playMode++;
-        if (playMode == 3) playMode = 0;
+        if (playMode == 3) playMode = Consts.PLAY_MODE_NORMAL;
         showPlayMode(playMode);
         PlayerPrefs.SetInt("playMode", playMode);
     }
@@ -53,15 +53,15 @@ public class GameOverScreen : MonoBehaviour
         // Values outside 0 to 2 leave the label unchanged.
         switch (pMode)
         {
-            case 0:
+            case Consts.PLAY_MODE_NORMAL:
                 btn_txt.text = "Play Mode: Normal";
                 break;
 
-            case 1:
+            case Consts.PLAY_MODE_SILHOUETTE:
                 btn_txt.text = "Play Mode: Silhouette";
                 break;
 
-            case 2:
+            case Consts.PLAY_MODE_TEXT:
                 btn_txt.text = "Play Mode: Text";
                 break;
         }

@@ -32,7 +32,7 @@ public class PlayModeSelectorButton : MonoBehaviour
                 break;
             case PlayMode.SHADOW:
                 Destroy(modeTxt.gameObject);
-                iconIMG.SetMaterialProperty(2, 0);
+                iconIMG.SetMaterialProperty(BRIGHTNESS, 0);
                 pointsTxt.text = "2x Points";
                 break;
             case PlayMode.TEXT:
@@ -46,9 +46,9 @@ public class PlayModeSelectorButton : MonoBehaviour
     }
     public void UpdateBackground()
     {
-        // Material property 2 is set to 1 when this mode is selected and 16 otherwise.
-        if (gameSo.playMode == playMode) bgFill.SetMaterialProperty(2, 1);
-        else bgFill.SetMaterialProperty(2, 16);
+        // Brightness is set to 1 when this mode is selected and 16 otherwise.
+        if (gameSo.playMode == playMode) bgFill.SetMaterialProperty(BRIGHTNESS, 1);
+        else bgFill.SetMaterialProperty(BRIGHTNESS, 16);
 
     }
     private void SetPlayMode()

@@ -221,9 +221,9 @@ public class PowerUpButton : MonoBehaviour
         // sweep ends.
         DOTween.To(animateParticleArc, 0, 360, btnDisabledDelay).OnComplete(endDurationAnimation);
 
-        new HSBAnimator(2, IconGFX, 0.8f, 1f, 0f);
+        new HSBAnimator(HSBAnimator.BRIGHTNESS, IconGFX, 0.8f, 1f, 0f);
 
-        new HSBAnimator(1, IconGFX, 1.5f, 1f, 0f);
+        new HSBAnimator(HSBAnimator.SATURATION, IconGFX, 1.5f, 1f, 0f);
 
 
 
@@ -250,7 +250,7 @@ public class PowerUpButton : MonoBehaviour
 
         new FlashAnimator(IconGFX, 0.2f);
 
-        new HSBAnimator(1, IconGFX, 1f, 0.8f, 0f);
+        new HSBAnimator(HSBAnimator.SATURATION, IconGFX, 1f, 0.8f, 0f);
 
         if (powerUpType == PowerUpType.HINT)
         {
