@@ -129,8 +129,8 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     private void loadClips()
     {
-        musicVolume = PlayerPrefs.HasKey("musicVolume") ? PlayerPrefs.GetFloat("musicVolume") : 0.3f;
-        sfxVolume = PlayerPrefs.HasKey("sfxVolume") ? PlayerPrefs.GetFloat("sfxVolume") : 0.8f;
+        musicVolume = PlayerPrefs.HasKey(Consts.MUSIC_VOLUME) ? PlayerPrefs.GetFloat(Consts.MUSIC_VOLUME) : 0.3f;
+        sfxVolume = PlayerPrefs.HasKey(Consts.SFX_VOLUME) ? PlayerPrefs.GetFloat(Consts.SFX_VOLUME) : 0.8f;
 
         // clicks
         clicksAudioSource = gameObject.AddComponent<AudioSource>();
@@ -641,7 +641,7 @@ public class AudioManager : MonoBehaviour
         panelAudioSource.volume = value;
 
         sfxVolume = value;
-        PlayerPrefs.SetFloat("sfxVolume", value);
+        PlayerPrefs.SetFloat(Consts.SFX_VOLUME, value);
     }
 
     /// <summary>
@@ -652,7 +652,7 @@ public class AudioManager : MonoBehaviour
         musicAudioSource.volume = value;
 
         musicVolume = value;
-        PlayerPrefs.SetFloat("musicVolume", value);
+        PlayerPrefs.SetFloat(Consts.MUSIC_VOLUME, value);
     }
 
 }

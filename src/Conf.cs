@@ -50,17 +50,17 @@ public class Conf : MonoBehaviour
     {
         Debug.Log("|HOG| INIT SETTINGS CALLED");
         configLoaded = false;
-        configFile = Application.persistentDataPath + Path.DirectorySeparatorChar + "config.json";
+        configFile = Application.persistentDataPath + Path.DirectorySeparatorChar + Consts.CONFIG_FILE_NAME;
         Debug.Log("|HOG|0 configFile " + configFile);
-        if (PlayerPrefs.HasKey("configMode"))
+        if (PlayerPrefs.HasKey(Consts.CONFIG_MODE))
         {
-            string savedConfigMode = PlayerPrefs.GetString("configMode");
+            string savedConfigMode = PlayerPrefs.GetString(Consts.CONFIG_MODE);
             selectedConfigMode = savedConfigMode;
             Debug.Log("|HOG| 1a  savedConfigMode " + savedConfigMode);
         }
         else
         {
-            selectedConfigMode = "A";
+            selectedConfigMode = Consts.CONFIG_MODE_DEFAULT;
             Debug.Log("|HOG| 1b  setting default config mode");
         }
         new InternetCheck(OnInternetAvailabilityCheck);
@@ -133,7 +133,7 @@ public class Conf : MonoBehaviour
                     variantKeys[i] = key;
                     i++;
                 }
-                if (this.selectedConfigMode == "RANDOM")
+                if (this.selectedConfigMode == Consts.CONFIG_MODE_RANDOM)
                 {
                     // Picks any key with equal odds; the maximum of Random.Range for ints is
                     // exclusive, so every index 0..Length-1 is reachable.
@@ -143,7 +143,7 @@ public class Conf : MonoBehaviour
                 // sends control to Catch and the local config.
                 this.config = configs[selectedConfigMode]; // set level from firebase
                 // Only variants other than "A" are written to the device copy.
-                if (this.selectedConfigMode != "A")
+                if (this.selectedConfigMode != Consts.CONFIG_MODE_A)
                 {
                     JObject c = JObject.FromObject(this.config);
                     saveConfigToDevice(c.ToString());
@@ -181,7 +181,7 @@ public class Conf : MonoBehaviour
     {
         vo.ConfigVO baseConf = new vo.ConfigVO();
 
-        string[] variants = new string[]{"A","B","C","D","E","F","G"};
+        string[] variants = new string[]{Consts.CONFIG_MODE_A,Consts.CONFIG_MODE_B,Consts.CONFIG_MODE_C,Consts.CONFIG_MODE_D,Consts.CONFIG_MODE_E,Consts.CONFIG_MODE_F,Consts.CONFIG_MODE_G};
      
         RestClient.Put(DB_URL + "A.json", baseConf).Then(res => {
             Debug.Log("Status: " + res.StatusCode);

@@ -18,13 +18,13 @@ public class GameOverScreen : MonoBehaviour
     void Start()
     {
         // Progress comes from PlayerPrefs; with no saved score 10000 is shown.
-        currentLevel = PlayerPrefs.HasKey("currentLevel") ? PlayerPrefs.GetInt("currentLevel") : 0;
-        score = PlayerPrefs.HasKey("score") ? PlayerPrefs.GetInt("score") : 10000;
+        currentLevel = PlayerPrefs.HasKey(Consts.CURRENT_LEVEL) ? PlayerPrefs.GetInt(Consts.CURRENT_LEVEL) : 0;
+        score = PlayerPrefs.HasKey(Consts.SCORE) ? PlayerPrefs.GetInt(Consts.SCORE) : 10000;
         score_txt.text = score.ToString();
 
-        if (PlayerPrefs.HasKey("playMode"))
+        if (PlayerPrefs.HasKey(Consts.PLAY_MODE))
         {
-            playMode = PlayerPrefs.GetInt("playMode");
+            playMode = PlayerPrefs.GetInt(Consts.PLAY_MODE);
         } else
         {
             playMode = Consts.PLAY_MODE_NORMAL;
@@ -45,7 +45,7 @@ public class GameOverScreen : MonoBehaviour
         playMode++;
         if (playMode == 3) playMode = Consts.PLAY_MODE_NORMAL;
         showPlayMode(playMode);
-        PlayerPrefs.SetInt("playMode", playMode);
+        PlayerPrefs.SetInt(Consts.PLAY_MODE, playMode);
     }
 
     void showPlayMode(int pMode)
@@ -70,7 +70,7 @@ public class GameOverScreen : MonoBehaviour
     public void onNextLevelPressed()
     {
         // The next level is stored before scene 1 loads so the new scene reads the new level.
-        PlayerPrefs.SetInt("currentLevel", currentLevel+1);
+        PlayerPrefs.SetInt(Consts.CURRENT_LEVEL, currentLevel+1);
         gameSo.currentLevel = currentLevel+1;
         loadHOGGame();
     }
@@ -83,7 +83,7 @@ public class GameOverScreen : MonoBehaviour
 
     public void onTryAgainPressed()
     {
-        PlayerPrefs.SetInt("currentLevel", currentLevel);
+        PlayerPrefs.SetInt(Consts.CURRENT_LEVEL, currentLevel);
         gameSo.currentLevel = currentLevel;
         loadHOGGame();
     }

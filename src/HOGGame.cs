@@ -101,7 +101,7 @@ public class HOGGame : MonoBehaviour {
         if (currentLevel >= MaxLevels)
         {
             currentLevel = 0;
-            PlayerPrefs.SetInt("currentLevel", 0);
+            PlayerPrefs.SetInt(Consts.CURRENT_LEVEL, 0);
         }
 
         screenWid = Screen.width;
@@ -165,10 +165,10 @@ public class HOGGame : MonoBehaviour {
     }
 
     void onTimeOutPopUpClosed(string action) {
-        if (action == "buy") {
+        if (action == TimeOutPanel.BUY) {
             timeDisplay.addTimeExtension();
         } else
-        if (action == "leave") {
+        if (action == TimeOutPanel.LEAVE) {
             SceneManager.LoadScene(1);
         }
         uiManager.showingPopUp = false;
@@ -227,7 +227,7 @@ public class HOGGame : MonoBehaviour {
             List<HogSceneItemVO> fg_items_arr = new List<HogSceneItemVO>();
 
             foreach (HogSceneItemVO item in items_arr) {
-                if(item.type == "background") {
+                if(item.type == Consts.BACKGROUND_TYPE) {
                     // Only the layer named Background_back is the base image; other background
                     // layers become non-clickable foreground overlays.
                     if(item.name == "Background_back")
@@ -249,7 +249,7 @@ public class HOGGame : MonoBehaviour {
             for(int i = 0; i < items_arr.Length; i++) {
                 HogSceneItemVO item = items_arr[i];
 
-                if (item.type != "background") {
+                if (item.type != Consts.BACKGROUND_TYPE) {
                     newItems_arr[idx] = item;
                     idx++;
                 }
@@ -295,14 +295,14 @@ public class HOGGame : MonoBehaviour {
     }
 
     void afterLevelIsComplete(string action) {
-        if (action == "play") {
+        if (action == LevelCompletePanel.PLAY) {
             // Points that reach the threshold go on to the next level, as the panel says.
             if (game_so.levelPoints >= conf.pointsToReachNextLevel) {
                 game_so.currentLevel = currentLevel + 1;
                 game.ResetGameSOForLevelStart();
             }
             uiManager.ShowPlayModePanel(reloadGame);
-        } else if (action == "home") {
+        } else if (action == LevelCompletePanel.HOME) {
             SceneManager.LoadScene(0);
         }
     }
@@ -438,13 +438,13 @@ public class HOGGame : MonoBehaviour {
     }
 
     RawImage addSceneItem(HogSceneItemVO item, int idx = -1) {
-        RawImage img = LoadImage(StringUtils.remExt(item.source), item.type != "background");
+        RawImage img = LoadImage(StringUtils.remExt(item.source), item.type != Consts.BACKGROUND_TYPE);
         img.name = item.name;
         img.transform.SetParent(gameBackground.transform);
         // Layout y grows downward, so it is negated for UI coordinates.
         img.transform.localPosition = new Vector3(item.x, -item.y);
 
-        if (item.type != "background") {
+        if (item.type != Consts.BACKGROUND_TYPE) {
             HogSceneImg item_img = img.GetComponent<HogSceneImg>();
             // Only clickable items get an index; it matches their slot in items_arr and
             // sceneItemsImg_arr.

@@ -9,7 +9,7 @@ using UnityEngine.Networking;
 /// </summary>
 public class Localisation
 {
-    public static string lang = "en";
+    public static string lang = EN;
     public static string WEB_URL = "https://docs.google.com/spreadsheets/d/e/YOUR_SPREADSHEET_ID/pub?output=xlsx";
 
     public const string EN = "en";

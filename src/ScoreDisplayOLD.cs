@@ -23,7 +23,7 @@ public class ScoreDisplayOLD : MonoBehaviour
         set
         {
             _score = value;
-            PlayerPrefs.SetInt("gameScore", _score);
+            PlayerPrefs.SetInt(Consts.GAME_SCORE, _score);
         }
     }
 
@@ -46,10 +46,10 @@ public class ScoreDisplayOLD : MonoBehaviour
         coinShine = coinGFX.GetComponent<UIShiny>();
         am = AudioManager.Instance;
 
-        if (PlayerPrefs.HasKey("gameScore"))
+        if (PlayerPrefs.HasKey(Consts.GAME_SCORE))
         {
             // The score reloaded from PlayerPrefs is written back through the setter.
-            score = PlayerPrefs.GetInt("gameScore");
+            score = PlayerPrefs.GetInt(Consts.GAME_SCORE);
         }
         else
         {

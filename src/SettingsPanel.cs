@@ -87,10 +87,10 @@ public class SettingsPanel : MonoBehaviour
 
         // With no saved mode, the toggle named "A" is selected; if no toggle matches, none is
         // switched on here.
-        string cMode = "A";
-        if (PlayerPrefs.HasKey("configMode"))
+        string cMode = Consts.CONFIG_MODE_DEFAULT;
+        if (PlayerPrefs.HasKey(Consts.CONFIG_MODE))
         {
-            cMode = PlayerPrefs.GetString("configMode");
+            cMode = PlayerPrefs.GetString(Consts.CONFIG_MODE);
         }
         foreach (Toggle t in configModeGroup) 
         {
@@ -110,7 +110,7 @@ public class SettingsPanel : MonoBehaviour
         // Toggles in a group also fire when switched off, so only the one turned on is saved.
         if (toggle.isOn)
         {
-            PlayerPrefs.SetString("configMode", toggle.name);
+            PlayerPrefs.SetString(Consts.CONFIG_MODE, toggle.name);
         }
     }
 

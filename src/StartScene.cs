@@ -30,7 +30,7 @@ public class StartScene : MonoBehaviour
         }
 
         // Every visit to the start screen resets the saved level to 0.
-        PlayerPrefs.SetInt("currentLevel", 0);
+        PlayerPrefs.SetInt(Consts.CURRENT_LEVEL, 0);
     }
 
     void onConfigLoaded() {

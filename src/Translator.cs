@@ -24,7 +24,7 @@ public class Translator : MonoBehaviour
 		}
 
 		// English needs no pass, because the stored English text is already shown.
-		if (Localisation.lang != "en") translate();
+		if (Localisation.lang != Localisation.EN) translate();
 	}
 
 	/// <summary>
@@ -55,7 +55,7 @@ public class Translator : MonoBehaviour
 	[Button(ButtonSizes.Large)]
 	private void DE()
 	{
-		Localisation.SetLang("de");
+		Localisation.SetLang(Localisation.DE);
 		translate();
 	}
 
@@ -63,7 +63,7 @@ public class Translator : MonoBehaviour
 	[Button(ButtonSizes.Large)]
 	private void SK()
 	{
-		Localisation.SetLang("sk");
+		Localisation.SetLang(Localisation.SK);
 		translate();
 	}
 
@@ -71,7 +71,7 @@ public class Translator : MonoBehaviour
 	[Button(ButtonSizes.Large)]
 	private void ES()
 	{
-		Localisation.SetLang("es");
+		Localisation.SetLang(Localisation.ES);
 		translate();
 	}
 
@@ -79,7 +79,7 @@ public class Translator : MonoBehaviour
 	[Button(ButtonSizes.Large)]
 	private void FR()
 	{
-		Localisation.SetLang("fr");
+		Localisation.SetLang(Localisation.FR);
 		translate();
 	}
 
@@ -87,7 +87,7 @@ public class Translator : MonoBehaviour
 	[Button(ButtonSizes.Large)]
 	private void IT()
 	{
-		Localisation.SetLang("it");
+		Localisation.SetLang(Localisation.IT);
 		translate();
 	}
 
