@@ -104,7 +104,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		totalAndFound_so.total	= totalItemsPerLevel;
 
 		// get how many item to display in the panel at once
-		nuOfGuessItems = (int)playMode == ( int)PlayMode.NORMAL ? config.numOfIMGGameItems : config.numOfTextItems;
+		nuOfGuessItems = playMode == PlayMode.NORMAL ? config.numOfIMGGameItems : config.numOfTextItems;
 
 		switch( playMode ) {
 			case PlayMode.NORMAL:
@@ -173,7 +173,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		RectTransform sizeDeltaRT = RectTransformExt.resetPivotPoint( sceneGuessItem.gameObject, RectTransformExt.PivotPos.MIDDLE );
 		sizeDeltaRT.DOSizeDelta( new Vector2( sizeDeltaRT.sizeDelta.x * 1.20f, sizeDeltaRT.sizeDelta.y * 1.20f), expandOutTime, true );
 
-		GameObject powVFX		= Instantiate( clickVFX, Input.mousePosition, Quaternion.identity ) as GameObject;
+		GameObject powVFX		= Instantiate( clickVFX, Input.mousePosition, Quaternion.identity );
 		ParticleSystem ps 		= powVFX.GetComponent<ParticleSystem>();
 		ps.transform.SetParent( sceneGuessItem.transform );
         ps.startSize 			= wid * 0.25f;
@@ -192,7 +192,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		// Two yoyo loops go to 0.25 and back, so the color factor ends where it started.
 		DOTween.To(()=>efx.colorFactor, x=>efx.colorFactor = x, 0.25f, 0.18f).SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutQuint);
 
-		GameObject trails 		= Instantiate( trailsVFX, sceneGuessItem.transform.position, Quaternion.identity ) as GameObject;
+		GameObject trails 		= Instantiate( trailsVFX, sceneGuessItem.transform.position, Quaternion.identity );
 		ParticleSystem ps2 		= trails.GetComponent<ParticleSystem>();
         ps2.transform.SetParent( sceneGuessItem.transform );
         ps2.transform.localScale = Vector3.one;
@@ -233,7 +233,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		RawImage panelGuessItem 	= guessPanelItemVo.guessItemImg;
 		RawImage sceneGuessItem 	= guessPanelItemVo.sceneItemImg;
 
-		GameObject powVFX		= Instantiate( GuessItemPS, panelGuessItem.transform.position, Quaternion.identity ) as GameObject;
+		GameObject powVFX		= Instantiate( GuessItemPS, panelGuessItem.transform.position, Quaternion.identity );
 		ParticleSystem ps 		= powVFX.GetComponent<ParticleSystem>();
         ps.transform.SetParent( guessPanelItemVo.guessItemImg.transform );
         ps.transform.localScale = Vector3.one;
@@ -328,7 +328,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		RawImage guessItem_img = Instantiate( guessItemPrefab,
 													transform.position,
 													transform.rotation,
-													guessItemContainer.transform ) as RawImage;
+													guessItemContainer.transform );
 		Transform label = guessItem_img.transform.GetChild( 0 ); // label or pic? Let's find out
 		if( playMode == PlayMode.TEXT ) {
 			TextMeshProUGUI label_txt 				= label.GetComponent<TextMeshProUGUI>();
@@ -550,7 +550,7 @@ public class GuessItemsPanel : MonoBehaviour {
 
 		RawImage sceneItemIMG 		= firstItem.sceneItemImg;
 
-		hintGFX 		= ( GameObject ) Instantiate( hintParticlesPrefab, hintBtnGFX.transform.position, Quaternion.identity );
+		hintGFX 		= Instantiate( hintParticlesPrefab, hintBtnGFX.transform.position, Quaternion.identity );
 		// finishCurrentHintAnimation finds the effect by this name under bgImage.
 		hintGFX.name 	= "hintGFX";
 		hintGFX.transform.SetParent( bgImage.transform );
@@ -613,7 +613,7 @@ public class GuessItemsPanel : MonoBehaviour {
 		} );
 
 		// make sure we destroyed the object
-		DOVirtual.DelayedCall( ( float )conf.config.hintDiabledDuration, () => {
+		DOVirtual.DelayedCall( conf.config.hintDiabledDuration, () => {
 			if( !hintCanceled ) {
 				finishCurrentHintAnimation();
 			}
@@ -688,7 +688,7 @@ public class GuessItemsPanel : MonoBehaviour {
 
 	void showTextFlyUp( GuessPanelItemVO guessPanelItemVo, int scoreIncrement ) {
 
-		GameObject flyText 		= ( GameObject ) Instantiate( CoinFlyUp, bgImage.transform );
+		GameObject flyText 		= Instantiate( CoinFlyUp, bgImage.transform );
 		flyText.transform.position 	= guessPanelItemVo.sceneItemImg.transform.position;
 		flyText.GetComponent<FlyUp>().scoreIncrement	= scoreIncrement;
 	}
@@ -718,7 +718,7 @@ public class GuessItemsPanel : MonoBehaviour {
 			RawImage guessItem_img = Instantiate( guessItemPrefab,
 													transform.position,
 													transform.rotation,
-													guessItemContaier.transform ) as RawImage;
+													guessItemContaier.transform );
 
 			Transform label = guessItem_img.transform.GetChild( 0 ); // label or pic? Let's find out
 			if( playMode == PlayMode.TEXT ) {

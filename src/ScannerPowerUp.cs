@@ -33,7 +33,7 @@ public class ScannerPowerUp : IPowerUp {
 
         RawImage scanLine_raw = scanLinePrefab.transform.GetComponent<RawImage>();
         scanLineTx = scanLine_raw.GetComponent<RectTransform>();
-        RectTransform scanLineLightTx = (scanLineTx.GetChild(0) as Transform).GetComponent<RectTransform>();
+        RectTransform scanLineLightTx = scanLineTx.GetChild(0).GetComponent<RectTransform>();
 
         scanLineTx.anchoredPosition = Vector2.zero;
         // Line thickness and glow height scale with screen height, e.g. 1080 px gives a 6.48 px

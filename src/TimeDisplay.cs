@@ -211,9 +211,9 @@ public class TimeDisplay : MonoBehaviour
     {
 
 
-        var minutesVal = Mathf.Floor((int)secondCount / 60).ToString("00");
+        var minutesVal = Mathf.Floor(secondCount / 60).ToString("00");
 
-        var secondsVal = Mathf.Floor((int)secondCount % 60).ToString("00");
+        var secondsVal = Mathf.Floor(secondCount % 60).ToString("00");
 
         time_txt.text = minutesVal + ":" + secondsVal;
 

@@ -58,7 +58,7 @@ public class XrayPowerUp : IPowerUp {
         ColorUtility.TryParseHtmlString("#00B1FF", out blueCol);
         colorFX.effectColor = blueCol;
 
-        ParticleSystem particles = (rayPrefab_tx.GetChild(0) as Transform).GetComponent<ParticleSystem>();
+        ParticleSystem particles = rayPrefab_tx.GetChild(0).GetComponent<ParticleSystem>();
         ParticleSystem.MainModule main = particles.main;
         // Particle size ranges from 0.5% to 2% of screen height, e.g. 5.4 to 21.6 px at 1080.
         ParticleSystem.MinMaxCurve size = new ParticleSystem.MinMaxCurve(scrHei * 0.005f, scrHei * 0.02f);

@@ -39,7 +39,7 @@ namespace utils {
             else
                 time = 1.3f;
 
-            DOTween.To(anim, (float)from, (float)to, time).SetDelay(delay).SetEase(Ease.Linear).OnStart(() => {
+            DOTween.To(anim, from, to, time).SetDelay(delay).SetEase(Ease.Linear).OnStart(() => {
                 if(useSound)am.playSFXLoop(AudioManager.SFX_LOOPS.SCORE);
             }).OnComplete(() => {
                 if(useSound)
