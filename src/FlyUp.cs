@@ -20,8 +20,7 @@ public class FlyUp : MonoBehaviour
     }
     void Start()
     {
-        int wid = Screen.width;
-        DisplayUtils.uniformResizeDeltaWidth(transform, wid * 0.09f);
+        DisplayUtils.uniformResizeDeltaWidth(transform, Screen.width * 0.09f);
         // The score already holds this find when Start runs, so the count starts below it.
         int fromScore = game_so.gameScore - scoreIncrement;
         // With the "#,#" format a score of 0 prints as an empty string.

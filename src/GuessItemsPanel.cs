@@ -301,8 +301,7 @@ public class GuessItemsPanel : MonoBehaviour {
 
 	public float getPercFound() {
 		int numFound	 		= ( totalItemsPerLevel - itemsLeft2Guess );
-		float itemsFound 	= ( float )numFound / ( float )totalItemsPerLevel;
-		return itemsFound;
+		return ( float )numFound / ( float )totalItemsPerLevel;
 	}
 
 	void UpdateFoundCount() {

@@ -367,7 +367,7 @@ public class HOGGame : MonoBehaviour {
         // Places the play area's top edge just below the header, measured from the screen bottom.
         float _y = Screen.height - headerHei;
         playTransform.anchoredPosition = Vector2.zero;
-        playTransform.position = new Vector3(0,_y); ;
+        playTransform.position = new Vector3(0,_y);
 
         // fit the zoom area
         RectTransform bottomPanelRT = bottomPanelGFX.GetComponent<RectTransform>();

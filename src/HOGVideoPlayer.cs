@@ -32,7 +32,7 @@ public class HOGVideoPlayer : MonoBehaviour
         videoPlayer.isLooping = false;
 
         //"preparing video" (source, clip, target
-        videoPlayer.source = videoPlayer.source = VideoSource.VideoClip;
+        videoPlayer.source = VideoSource.VideoClip;
         videoPlayer.clip = videoToPlay;
         // The RawImage must already hold a RenderTexture, or the target is null.
         videoPlayer.targetTexture = gameObject.GetComponent<RawImage>().mainTexture as RenderTexture;

@@ -123,7 +123,7 @@ public class LevelCompletePanel : MonoBehaviour {
 		coins = Mathf.RoundToInt(points/conf.points2coinsDivideBy);
 		points2NextLevel = conf.pointsToReachNextLevel-points;
 		// Zero or negative means the threshold was reached or passed.
-		levelFinished = points2NextLevel <= 0 ? true : false;
+		levelFinished = points2NextLevel <= 0;
 		starsWrapper = StarWrapper.GetComponentInChildren<LevelCompleteStarWrapper>();
 		// May exceed 1 once the threshold is passed, e.g. 1200/1000 gives 1.2.
 		float progress = (float)points/(float)conf.pointsToReachNextLevel;
@@ -154,8 +154,7 @@ public class LevelCompletePanel : MonoBehaviour {
 			headingTxt.text = "Level Complete!";
 			playBtnTxt.text = "Next Level";
 		} else {
-			var str = positiveFeedbacks_arr.RandomElement();
-			headingTxt.text = str;
+			headingTxt.text = positiveFeedbacks_arr.RandomElement();
 			playBtnTxt.text = "Play";
 		}
 		translateNextLevelPoints();

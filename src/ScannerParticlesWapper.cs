@@ -11,7 +11,7 @@ public class ScannerParticlesWapper : MonoBehaviour
 
     void Start()
     {
-        int wid = Screen.width, hei = Screen.height;
+        int hei = Screen.height;
 
 
         ParticleSystem _particles = transform.GetChild(0).GetComponent<ParticleSystem>();

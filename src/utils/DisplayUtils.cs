@@ -47,8 +47,7 @@ namespace utils
             float scaleH = parentH / hei;
 
 
-            float finalScale = 0f;
-            finalScale = (scaleW <= scaleH) ? scaleW : scaleH;
+            float finalScale = (scaleW <= scaleH) ? scaleW : scaleH;
 
             // Child 400x200 in parent 300x300: scales 0.75 and 1.5, so 0.75 is used and the result
             // is 300x150.
@@ -83,9 +82,7 @@ namespace utils
             float scaleW = parentW / wid;
             float scaleH = parentH / hei;
 
-            float finalScale = 0f;
-            finalScale = (scaleW <= scaleH) ? scaleW : scaleH;
-            return finalScale;
+            return (scaleW <= scaleH) ? scaleW : scaleH;
         }
 
     }
