@@ -647,7 +647,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// Applies right away to the playing track and to later playMusic calls through musicVolume.
     /// </summary>
-    public void SetMusicSetVolume(float value)
+    public void setMusicVolume(float value)
     {
         musicAudioSource.volume = value;
 

@@ -652,9 +652,9 @@ public class GuessItemsPanel : MonoBehaviour {
 		// Returns on the first match. The entry is removed later by the animation, so the table
 		// isn't changed during this loop.
 		foreach( DictionaryEntry item in currentGuessItems ) {
-			GuessPanelItemVO guessPanel = item.Value as GuessPanelItemVO;
-			if( idx == guessPanel.sceneIDX ) {
-				onCorrectItemClicked( guessPanel, scoreIncrement );
+			GuessPanelItemVO guessItem = item.Value as GuessPanelItemVO;
+			if( idx == guessItem.sceneIDX ) {
+				onCorrectItemClicked( guessItem, scoreIncrement );
 				return true;
 			}
 		}

@@ -58,7 +58,7 @@ public class HOGGame : MonoBehaviour {
     int numWrongClicks;
     public UIManager uiManager;
     HOGVideoPlayer videoPlayer;
-    MultiTouchScrollRect moultiTouchScrollrect;
+    MultiTouchScrollRect multiTouchScrollRect;
     BonusBar bonusBar;
     AudioManager am;
     vo.ConfigVO conf;
@@ -318,7 +318,7 @@ public class HOGGame : MonoBehaviour {
         // an item already set objFound this frame.
         if (Input.GetMouseButtonUp(0) && !uiManager.showingPopUp && !uiManager.showinFlashLight) {
             if (playAreaRect.Contains(Input.mousePosition)) {
-                if (!moultiTouchScrollrect.doingDragGesture) {
+                if (!multiTouchScrollRect.doingDragGesture) {
                     showPenaltyCross(Input.mousePosition);
                 }
             }
@@ -427,7 +427,7 @@ public class HOGGame : MonoBehaviour {
         simpleZoom.Setup();
         originalScale = simpleZoom.Content.localScale;
 
-        moultiTouchScrollrect = zoom.GetComponent<MultiTouchScrollRect>();
+        multiTouchScrollRect = zoom.GetComponent<MultiTouchScrollRect>();
     }
 
     void addSceneItems() {

@@ -128,14 +128,14 @@ public class NoMorePowerUpsPanel : MonoBehaviour {
 
 		new FlashAnimator ( powerUpIcon, 0.5f );
 		var m = 0.4f;
-		var startScaleInverse = new Vector2(m,m);
+		var startScale = new Vector2(m,m);
 		// Buttons stay hidden and pop in one after another, 0.2 s apart, following the panel
 		// scale-in.
 		for(int i = 0 ; i < btns_arr.Length ; i++) {
 			var btn = btns_arr[i];
 			btn.gameObject.SetActive (false);
 			// Captures the per-iteration local so each callback shows its own button.
-			btn.transform.DOScale(btn.transform.localScale, 0.9f).From(startScaleInverse).SetEase(Ease.OutBack).SetDelay(0.9f + i*0.2f).OnStart(()=> {
+			btn.transform.DOScale(btn.transform.localScale, 0.9f).From(startScale).SetEase(Ease.OutBack).SetDelay(0.9f + i*0.2f).OnStart(()=> {
 				btn.gameObject.SetActive(true);
 				am.playSFX(AudioManager.SFX.POP);
 			});

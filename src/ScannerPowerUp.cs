@@ -48,11 +48,11 @@ public class ScannerPowerUp : IPowerUp {
         foreach (DictionaryEntry entry in items_arr) {
             object idx = entry.Key;
             GuessPanelItemVO vo = entry.Value as GuessPanelItemVO;
-            RectTransform x_tx = vo.sceneItemImg.gameObject.transform as RectTransform;
+            RectTransform item_tx = vo.sceneItemImg.gameObject.transform as RectTransform;
 
             // Captured once here; items moved after the scan starts are still tested at their old
             // position.
-            Rect r = new Rect(x_tx.anchoredPosition.x, x_tx.anchoredPosition.y, x_tx.rect.width, x_tx.rect.height);
+            Rect r = new Rect(item_tx.anchoredPosition.x, item_tx.anchoredPosition.y, item_tx.rect.width, item_tx.rect.height);
             sceneItemRects.Add(idx, new SceneObject(idx, r));
         }
 

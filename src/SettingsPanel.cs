@@ -131,7 +131,7 @@ public class SettingsPanel : MonoBehaviour
 
     private void setMusicVolume(float value)
     {
-        this.am.SetMusicSetVolume(value);
+        this.am.setMusicVolume(value);
     }
 
     private void closeSettingsPanel()

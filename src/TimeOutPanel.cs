@@ -123,7 +123,7 @@ public class TimeOutPanel : MonoBehaviour
 
         var fromSize = 0.4f;
         var iniDelay = 0.6f;
-        Vector2 fromheight = new Vector2(fromSize, fromSize);
+        Vector2 fromScale = new Vector2(fromSize, fromSize);
         for (int i = 0; i < btns.Length; i++)
         {
             Button btn = btns[i];
@@ -132,7 +132,7 @@ public class TimeOutPanel : MonoBehaviour
             // first.
             btn.gameObject.SetActive(false);
 
-            btn.transform.DOScale(btn.transform.localScale, 0.9f).From(fromheight).SetEase(Ease.OutBack)
+            btn.transform.DOScale(btn.transform.localScale, 0.9f).From(fromScale).SetEase(Ease.OutBack)
                 .SetDelay(iniDelay).OnStart(() =>
                 {
                     btn.gameObject.SetActive(true);
