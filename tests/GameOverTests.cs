@@ -7,7 +7,7 @@ using Xunit;
 public class GameOverTests : Play
 {
     [Fact]
-    public void J26_GameOverScreen()
+    public void GameOverScreenShowsTheScoreAndLoadsTheChosenLevel()
     {
         Boot(2);
         Run("wait 0.1");
@@ -45,7 +45,7 @@ public class GameOverTests : Play
     }
 
     [Fact]
-    public void J27_OldScoreDisplay()
+    public void OldScoreDisplay()
     {
         PlayerPrefs.SetInt("gameScore", 40);
         Boot(2);

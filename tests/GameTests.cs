@@ -12,7 +12,7 @@ public class GameTests : Level
     [InlineData(PlayMode.NORMAL, 8)]
     [InlineData(PlayMode.SHADOW, 6)]
     [InlineData(PlayMode.TEXT, 6)]
-    public void J4_LevelSetUp(PlayMode mode, int slots)
+    public void LevelSetUp(PlayMode mode, int slots)
     {
         StartLevel(mode);
         var background = Obj("Background").GetComponent<RawImage>();
@@ -39,7 +39,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J4_LevelWrapsAtMaxLevels()
+    public void LevelWrapsAtMaxLevels()
     {
         StartLevel();
         So.currentLevel = 1;
@@ -56,7 +56,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J5_FindATarget()
+    public void FindATarget()
     {
         StartLevel();
         var first = Target(0);
@@ -86,7 +86,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J6_Miss()
+    public void MissesShowTheCrossAndCostTimePastTheThreshold()
     {
         StartLevel();
         Miss();
@@ -119,7 +119,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J7_TimeOut()
+    public void TimeOut()
     {
         StartLevel();
         Click(Target().sceneItemImg);
@@ -154,7 +154,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J22_WarningVideo()
+    public void WarningVideo()
     {
         StartLevel();
         Run("call Video showWarningVideo");
@@ -171,7 +171,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J23_Counters()
+    public void Counters()
     {
         StartLevel();
         So.GameStars = 3;
@@ -191,7 +191,7 @@ public class GameTests : Level
     }
 
     [Fact]
-    public void J25_EditorButtons()
+    public void EditorButtons()
     {
         StartLevel();
         So.GameCoins = 5;

@@ -8,7 +8,7 @@ using Xunit;
 public class PanelTests : Level
 {
     [Fact]
-    public void J8_LevelCompleteWithQuickFinds_GoesOnToTheNextLevel()
+    public void LevelCompleteWithQuickFinds_GoesOnToTheNextLevel()
     {
         StartLevel();
         CompleteLevel();
@@ -39,7 +39,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J8_LevelCompleteWithSlowFinds_PraisesAndReplays()
+    public void LevelCompleteWithSlowFinds_PraisesAndReplays()
     {
         StartLevel();
         CompleteLevel(6);
@@ -55,7 +55,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J8_ExactlyTheThresholdGoesOn_AndHomeGoesToTheStartScreen()
+    public void ExactlyTheThresholdGoesOn_AndHomeGoesToTheStartScreen()
     {
         StartLevel();
         CompleteLevel(6);
@@ -70,7 +70,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J9_PlayModePanel()
+    public void PlayModePanelPicksTheModeForTheNextLevel()
     {
         StartLevel();
         CompleteLevel();
@@ -90,7 +90,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J24_LevelPreviewFrames()
+    public void LevelPreviewFrames()
     {
         StartLevel();
         So.levelPoints = 5000;
@@ -110,7 +110,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J17_PowerUpGatingAndRunningOut()
+    public void PowerUpGatingAndRunningOut()
     {
         StartLevel();
         Run("click PowerUp1");
@@ -142,7 +142,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J17_ClosingTheOutOfPowerUpsPanelLetsTheGameRunAgain()
+    public void ClosingTheOutOfPowerUpsPanelLetsTheGameRunAgain()
     {
         StartLevel();
         Run("click PowerUp1", "wait 10.5", "click PowerUp1", "wait 3", "click Close", "wait 3");
@@ -156,7 +156,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J18_Settings()
+    public void Settings()
     {
         StartLevel();
         Run("click Settings", "wait 1");
@@ -185,7 +185,7 @@ public class PanelTests : Level
     }
 
     [Fact]
-    public void J19_AlertAndConfirm()
+    public void AlertAndConfirm()
     {
         StartLevel();
         Run("call UIManager ShowAlert Hello World", "wait 1.5");

@@ -14,7 +14,7 @@ public class PowerUpTests : Level
     static IEnumerable<RawImage> Others => Background.GetComponentsInChildren<RawImage>().Where(r => r != Background && !Targets.Any(t => t.sceneItemImg == r));
 
     [Fact]
-    public void J10_Hint()
+    public void Hint()
     {
         StartLevel();
         var target = Target(0).sceneItemImg.rectTransform;
@@ -43,7 +43,7 @@ public class PowerUpTests : Level
     }
 
     [Fact]
-    public void J11_TimePowerUp()
+    public void TimePowerUp()
     {
         StartLevel(variant: new { powerUp1 = "time" });
         var before = Seconds;
@@ -62,7 +62,7 @@ public class PowerUpTests : Level
     }
 
     [Fact]
-    public void J12_Keys()
+    public void Keys()
     {
         StartLevel();
         Run("click PowerUp1");
@@ -78,7 +78,7 @@ public class PowerUpTests : Level
     }
 
     [Fact]
-    public void J13_Pinball()
+    public void Pinball()
     {
         StartLevel(variant: new { powerUp1 = "pinball" });
         var start = Background.transform.localPosition;
@@ -102,7 +102,7 @@ public class PowerUpTests : Level
     }
 
     [Fact]
-    public void J14_Scanner()
+    public void Scanner()
     {
         StartLevel();
         Run("click PowerUp3", "wait 0.1");
@@ -128,7 +128,7 @@ public class PowerUpTests : Level
     }
 
     [Fact]
-    public void J15_Flashlight()
+    public void Flashlight()
     {
         StartLevel();
         Run("click PowerUp2", "wait 0.5");
@@ -151,7 +151,7 @@ public class PowerUpTests : Level
     }
 
     [Fact]
-    public void J16_Xray()
+    public void Xray()
     {
         StartLevel(variant: new { powerUp3 = "xray" });
         Run("click PowerUp3", "wait 0.5");

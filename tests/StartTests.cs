@@ -42,7 +42,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_LaunchWithoutTheDatabase_UsesTheDefaults()
+    public void LaunchWithoutTheDatabase_UsesTheDefaults()
     {
         Boot(0);
         Run("wait 0.02");
@@ -72,7 +72,7 @@ public class StartTests : Play
     static string[] Playing() => AudioManager.Instance.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).ToArray();
 
     [Fact]
-    public void J1_SavedModeTakesItsVariantAndKeepsIt()
+    public void SavedModeTakesItsVariantAndKeepsIt()
     {
         Database(new { A = Variant(2), B = Variant(4) });
         Start("B");
@@ -82,7 +82,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_VariantAIsNotSavedToTheDevice()
+    public void VariantAIsNotSavedToTheDevice()
     {
         Database(new { A = Variant(3), B = Variant(4) });
         Start();
@@ -91,7 +91,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_OnlyOneVariantStillShowsTheButtons()
+    public void OnlyOneVariantStillShowsTheButtons()
     {
         Database(new { A = Variant(3) });
         Start();
@@ -101,7 +101,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_RandomPicksOneOfTheVariants()
+    public void RandomPicksOneOfTheVariants()
     {
         Database(new { A = Variant(3), B = Variant(4), C = Variant(5) });
         Start("RANDOM");
@@ -110,7 +110,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_ModeTheDatabaseLacksFallsBackToTheDeviceCopyOrTheDefaults()
+    public void ModeTheDatabaseLacksFallsBackToTheDeviceCopyOrTheDefaults()
     {
         Database(new { A = Variant(3), B = Variant(4) });
         Start("C");
@@ -122,7 +122,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_UnreachableDatabaseUsesTheDeviceCopy()
+    public void UnreachableDatabaseUsesTheDeviceCopy()
     {
         File.WriteAllText(SavedConfig, JsonConvert.SerializeObject(Variant(6)));
         Start();
@@ -130,7 +130,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J1_OfflineThePingDecides()
+    public void OfflineThePingDecides()
     {
         Database(new { A = Variant(3), B = Variant(4) });
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -143,7 +143,7 @@ public class StartTests : Play
     [InlineData("Normal", PlayMode.NORMAL)]
     [InlineData("Silhouette", PlayMode.SHADOW)]
     [InlineData("Text", PlayMode.TEXT)]
-    public void J2_PickAModeAndPlay(string button, PlayMode mode)
+    public void PickAModeAndPlay(string button, PlayMode mode)
     {
         Start();
         Run("click " + button);
@@ -155,7 +155,7 @@ public class StartTests : Play
     }
 
     [Fact]
-    public void J3_SaveTheDefaultConfigToTheDatabase()
+    public void SaveTheDefaultConfigToTheDatabase()
     {
         Database(new { });
         Start();

@@ -13,7 +13,7 @@ public class TranslationTests : Level
     static string[] Texts(string root) => Obj(root).GetComponentsInChildren<TextMeshProUGUI>(true).Select(t => t.text).ToArray();
 
     [Fact]
-    public void J20_TranslateAPanelAndBack()
+    public void TranslateAPanelAndBack()
     {
         StartLevel();
         Run("click Settings", "wait 1");
@@ -30,7 +30,7 @@ public class TranslationTests : Level
     }
 
     [Fact]
-    public void J20_PanelsOpenedAfterwardReadTheLanguage()
+    public void PanelsOpenedAfterwardReadTheLanguage()
     {
         StartLevel();
         Run("click Settings", "wait 1", "call Settings(Clone) DE", "click Backdrop(Clone)", "wait 1");
@@ -69,7 +69,7 @@ public class TranslationTests : Level
     }
 
     [Fact]
-    public void J21_DownloadTranslations()
+    public void DownloadTranslations()
     {
         var src = Path.Combine(data, "src");
         CopyDir(Application.dataPath, src);
